@@ -1134,3 +1134,13 @@ public class AI_Navigation : MonoBehaviour
     }
     #endregion
 }
+
+public enum AI_State
+{
+    Idle, Hover, FollowPath
+}
+
+public enum BorderCollision
+{
+    Top, Bottom, Left, Right
+}

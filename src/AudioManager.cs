@@ -185,3 +185,8 @@ public class AudioManager : MonoBehaviour
         instance.StartSound(sound, pitch);
     }
 }
+
+public enum Sounds
+{
+    AttachCrate, BattleTheme, Button, CollectPowerUp, DetachCrate, DroneUpgrade, Lose, MachineGun, MenuTheme, OpenToolbox, OpponentFound, PowerUpUpgrade, Reward, Slide, Spawn, Stun, TeleportPowerUp, Win
+}

@@ -1025,3 +1025,205 @@ public class GameRules : ISerializable{
 		}
 	}
 }
+
+public interface ISerializable{
+	void Serialize(BinaryWriter bw);
+	void Deserialize(BinaryReader br);
+}
+
+public enum NetworkCommand : byte{
+	Connect, StartDuel, FindMatch, UpdatePosition, Message, EndDuel, ReadyToPlay, GameRules, DuelUpdate, PlayerDataUpdate, AI_PlayerDataUpdate, FacebookOnlineCheck, ChallengePlayer, NotOnlineChallengePlayer, UccupiedChallengePlayer, ConfirmChallengePlayer, DeclineChallengePlayer, SetLookingForOpponent, SetAvailableToChallenge
+}
+
+public enum DuelUpdateContext : byte{
+	RemainingTime, Hit, HitEachOther, CrateAttached, CrateDelivered, SpawnCrate, GoodCollected, OpponentUnreachable, ActivatePowerUp, DeactivatePowerUp, UsePowerUp, StopPowerUp, ReserveGood, ReservePowerUp, ReSpawn, PlantTNT, ExplodeTNT, MoveCrate, SpawnPowerUP, PowerUpCollected, RotatingPlatformUpdate
+}
+
+public enum EndDuelType : byte{
+	TimerEnds, TimerEndsSameState, CratesEnds, CratesEndsSameState, OpponentDies, BothPlayersDies, SuddenDeathWin, SuddenDeathLoose, OpponentUnreachable, ServerLost
+}
+
+public class MovingCrateInfo{
+	public byte crateId;
+	public float coordinateX;
+	public float coordinateY;
+	public float rotation;
+}
+
+/// <summary>
+/// Every field goes on the wire, whatever the context; the moving crates follow with a one-byte
+/// count, 13 bytes each.
+/// </summary>
+public class DuelUpdate : ISerializable{
+	public DuelUpdateContext context;
+	public byte remainingTime, healthOpponent, healthMe, crateId, crateZoneId, deliveredCrates, sessionPoints, goodId, powerUpType, powerUpLevel, powerUpId;
+	public float damageCoordinate_x, damageCoordinate_y, crateCoordinates_x, crateCoordinates_y, powerUpCoordinate_x, powerUpCoordinate_y, portalDestinationX, portalDestinationY, rotatingPlatformRotation;
+	public UInt16 rocketId;
+	public List<MovingCrateInfo> movingCrates;
+
+	public void Deserialize(BinaryReader br){
+		context = (DuelUpdateContext)br.ReadByte();
+		byte[] b = br.ReadBytes(11);
+		remainingTime = b[0]; healthOpponent = b[1]; healthMe = b[2]; crateId = b[3]; crateZoneId = b[4]; deliveredCrates = b[5];
+		sessionPoints = b[6]; goodId = b[7]; powerUpType = b[8]; powerUpLevel = b[9]; powerUpId = b[10];
+		damageCoordinate_x = br.ReadSingle(); damageCoordinate_y = br.ReadSingle();
+		crateCoordinates_x = br.ReadSingle(); crateCoordinates_y = br.ReadSingle();
+		powerUpCoordinate_x = br.ReadSingle(); powerUpCoordinate_y = br.ReadSingle();
+		portalDestinationX = br.ReadSingle(); portalDestinationY = br.ReadSingle();
+		rotatingPlatformRotation = br.ReadSingle();
+		rocketId = br.ReadUInt16();
+		byte count = br.ReadByte();
+		movingCrates = new List<MovingCrateInfo>();
+		for(int i=0;i<count;i++){
+			movingCrates.Add(new MovingCrateInfo(){ crateId = br.ReadByte(), coordinateX = br.ReadSingle(), coordinateY = br.ReadSingle(), rotation = br.ReadSingle() });
+		}
+	}
+
+	public void Serialize(BinaryWriter bw){
+		bw.Write((byte)context);
+		bw.Write(new byte[]{ remainingTime, healthOpponent, healthMe, crateId, crateZoneId, deliveredCrates, sessionPoints, goodId, powerUpType, powerUpLevel, powerUpId });
+		bw.Write(damageCoordinate_x); bw.Write(damageCoordinate_y);
+		bw.Write(crateCoordinates_x); bw.Write(crateCoordinates_y);
+		bw.Write(powerUpCoordinate_x); bw.Write(powerUpCoordinate_y);
+		bw.Write(portalDestinationX); bw.Write(portalDestinationY);
+		bw.Write(rotatingPlatformRotation);
+		bw.Write(rocketId);
+		byte count = (byte)(movingCrates == null ? 0 : movingCrates.Count);
+		bw.Write(count);
+		for(int i=0;i<count;i++){
+			bw.Write(movingCrates[i].crateId);
+			bw.Write(movingCrates[i].coordinateX);
+			bw.Write(movingCrates[i].coordinateY);
+			bw.Write(movingCrates[i].rotation);
+		}
+	}
+}
+
+public class EndDuelData : ISerializable{
+	public EndDuelType type;
+	public byte myDeliveredCrates;
+	public byte opponentDeliveredCrates;
+	public byte myHealth;
+	public byte opponentHealth;
+
+	public void Deserialize(BinaryReader br){
+		type = (EndDuelType)br.ReadByte();
+		myDeliveredCrates = br.ReadByte();
+		opponentDeliveredCrates = br.ReadByte();
+		myHealth = br.ReadByte();
+		opponentHealth = br.ReadByte();
+	}
+
+	public void Serialize(BinaryWriter bw){
+		bw.Write((byte)type);
+		bw.Write(myDeliveredCrates);
+		bw.Write(opponentDeliveredCrates);
+		bw.Write(myHealth);
+		bw.Write(opponentHealth);
+	}
+}
+
+public class PlayerDataUpdate : ISerializable{
+	public UInt32 rank;
+	public UInt32 points;
+	public UInt32 wins;
+	public UInt32 losses;
+	public byte mapId;
+	public byte droneIndex;
+	public byte bodyIndex;
+	public byte baseIndex;
+
+	public void Deserialize(BinaryReader br){
+		rank = br.ReadUInt32();
+		points = br.ReadUInt32();
+		wins = br.ReadUInt32();
+		losses = br.ReadUInt32();
+		mapId = br.ReadByte();
+		droneIndex = br.ReadByte();
+		bodyIndex = br.ReadByte();
+		baseIndex = br.ReadByte();
+	}
+
+	public void Serialize(BinaryWriter bw){
+		bw.Write(rank);
+		bw.Write(points);
+		bw.Write(wins);
+		bw.Write(losses);
+		bw.Write(mapId);
+		bw.Write(droneIndex);
+		bw.Write(bodyIndex);
+		bw.Write(baseIndex);
+	}
+}
+
+public class AI_PlayerDataUpdate : ISerializable{
+	public UInt32 id;
+	public UInt32 points;
+	public UInt32 rank;
+	public UInt32 losses;
+	public UInt32 wins;
+
+	public void Deserialize(BinaryReader br){
+		id = br.ReadUInt32();
+		points = br.ReadUInt32();
+		rank = br.ReadUInt32();
+		losses = br.ReadUInt32();
+		wins = br.ReadUInt32();
+	}
+
+	public void Serialize(BinaryWriter bw){
+		bw.Write(id);
+		bw.Write(points);
+		bw.Write(rank);
+		bw.Write(losses);
+		bw.Write(wins);
+	}
+}
+
+/// <summary>
+/// The client sends gameIds and the server answers results, one per id; each array goes with a
+/// one-byte count (none when null).
+/// </summary>
+public class FacebookIdsInfo : ISerializable{
+	public UInt32[] gameIds;
+	public bool[] results;
+
+	public void Deserialize(BinaryReader br){
+		gameIds = new UInt32[br.ReadByte()];
+		for(int i=0;i<gameIds.Length;i++){
+			gameIds[i] = br.ReadUInt32();
+		}
+		results = new bool[br.ReadByte()];
+		for(int i=0;i<results.Length;i++){
+			results[i] = br.ReadBoolean();
+		}
+	}
+
+	public void Serialize(BinaryWriter bw){
+		byte count = (byte)(gameIds == null ? 0 : gameIds.Length);
+		bw.Write(count);
+		for(int i=0;i<count;i++){
+			bw.Write(gameIds[i]);
+		}
+		byte resultsCount = (byte)(results == null ? 0 : results.Length);
+		bw.Write(resultsCount);
+		for(int i=0;i<resultsCount;i++){
+			bw.Write(results[i]);
+		}
+	}
+}
+
+public class ChallengeInfo : ISerializable{
+	public UInt32 playerId;
+	public string playerName;
+
+	public void Deserialize(BinaryReader br){
+		playerId = br.ReadUInt32();
+		playerName = br.ReadString();
+	}
+
+	public void Serialize(BinaryWriter bw){
+		bw.Write(playerId);
+		bw.Write(playerName ?? string.Empty);
+	}
+}

@@ -1027,7 +1027,7 @@ public class ControlScript : MonoBehaviour
 		LevelManagerScript.instance.StartCoroutine(Explosion());
 		if (this.playerType == PlayerType.Multiplayer)
 		{
-			PowerUpsManager.instance.DeactivateAllMyPowerUps(dropStatistics: false);
+			PowerUpsManager.instance.DeactivateAllMyPowerUps(forced: false);
 		}
 		else if (this.playerType == PlayerType.AI)
 		{
@@ -1506,7 +1506,7 @@ public class ControlScript : MonoBehaviour
 				{
 					context = DuelUpdateContext.StopPowerUp,
 					powerUpType = (byte)PowerUpType.Stun
-				}, requirePriority: false);
+				}, force: false);
 			}
 			else if (this.playerType == PlayerType.AI)
 			{
@@ -1993,7 +1993,7 @@ public class ControlScript : MonoBehaviour
 		this.respawnParticle.gameObject.SetActive(true);
 		this.respawnParticle.Stop();
 		this.respawnParticle.Play();
-		AudioManager.PlaySound(Sounds.Spawn, volumeScale: 0.35f);
+		AudioManager.PlaySound(Sounds.Spawn, pitch: 0.35f);
 	}
 
 	public void StartSelfCamouflageEffect()
@@ -2058,4 +2058,9 @@ public class ControlScript : MonoBehaviour
 			droneSprites[i].color = newColor;
 		}
 	}
+}
+
+public enum PlayerType
+{
+	SinglePlayer, Multiplayer, Opponent, AI, Tutorial, Player
 }

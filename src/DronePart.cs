@@ -73,3 +73,7 @@ public class DronePart
 		}
 	}
 }
+
+public enum DronePartType {
+	None, Core, Body, Base
+}

@@ -1751,3 +1751,25 @@ public class LevelManagerScript : MonoBehaviour
     }
     #endregion
 }
+
+/// <summary>
+/// A crate or power-up waiting to respawn: its timer counts down once a second from spawnTime,
+/// while the respawn marker's renderer fades in.
+/// </summary>
+public class SpawnInfo
+{
+    public Vector2 position;
+    public int timer;
+    public int spawnTime;
+    public GameObject respawnPrefab;
+    public Renderer meshRenderer;
+
+    public SpawnInfo(Vector2 position, int spawnTime, GameObject respawnPrefab)
+    {
+        this.position = position;
+        this.timer = spawnTime;
+        this.spawnTime = spawnTime;
+        this.respawnPrefab = respawnPrefab;
+        this.meshRenderer = respawnPrefab.GetComponentInChildren<Renderer>();
+    }
+}

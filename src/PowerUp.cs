@@ -368,3 +368,7 @@ public class PowerUp
 	
 	
 }
+
+public enum PowerUpType {
+	Health = 0, Camouflage, Stun, Magnet, Radar, PortalJump, Overclock, Bomb, ForceField, Rocket, SlowDown, RepairDrones, EnemyTeleport, ReverseControl, DamageDrones, MachineGun = 15
+}

@@ -1,0 +1,150 @@
+// Stand-in for the engine's UI: widgets hold their values, events keep and invoke their listeners,
+// pointer events are plain data. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1;
+		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+	}
+	public class Canvas : Behaviour { }
+
+	public static class RectTransformUtility
+	{
+		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
+		/// <summary>UI positions are screen positions here: the rect around the transform's position.</summary>
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
+		{
+			Vector2 local = rect.InverseTransformPoint(screenPoint);
+			return rect.rect.Contains(local);
+		}
+	}
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	[Serializable]
+	public class UnityEvent
+	{
+		[NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void RemoveListener(UnityAction call) => listeners.Remove(call);
+		public void RemoveAllListeners() => listeners.Clear();
+		public int ListenerCount => listeners.Count;
+		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+	}
+	[Serializable]
+	public class UnityEvent<T0>
+	{
+		[NonSerialized] readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+		public void RemoveAllListeners() => listeners.Clear();
+		public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class BaseEventData { }
+	public class PointerEventData : BaseEventData
+	{
+		public Vector2 position, delta, pressPosition;
+		public PointerEventData(EventSystem eventSystem) { }
+	}
+	public class EventSystem : UIBehaviour { public static EventSystem current => Object.FindObjectOfType<EventSystem>(); }
+	public class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		public Material material;
+		public RectTransform rectTransform => transform as RectTransform;
+	}
+	public class MaskableGraphic : Graphic { }
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public Sprite sprite, overrideSprite;
+		public Type type;
+		public float fillAmount = 1;
+		public bool preserveAspect;
+	}
+	public class RawImage : MaskableGraphic { public Texture texture; }
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+		public TextAnchor alignment;
+		public bool resizeTextForBestFit;
+	}
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+	}
+	public class Button : Selectable
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+	}
+	public class Toggle : Selectable
+	{
+		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		[NonSerialized] bool on;
+		public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+	}
+	public class Slider : Selectable
+	{
+		[Serializable] public class SliderEvent : UnityEvent<float> { }
+		public SliderEvent onValueChanged = new SliderEvent();
+		public float minValue = 0, maxValue = 1;
+		[NonSerialized] float v;
+		public float value { get => v; set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(n); } }
+	}
+	public class InputField : Selectable
+	{
+		public string text = "";
+		public int characterLimit;
+	}
+	public class ScrollRect : UIBehaviour
+	{
+		public RectTransform content;
+		public bool horizontal = true, vertical = true, inertia = true;
+		public Vector2 velocity;
+		public Vector2 normalizedPosition;
+		public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
+		public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
+		public void StopMovement() => velocity = Vector2.zero;
+	}
+	public class LayoutElement : UIBehaviour { public float preferredWidth = -1, preferredHeight = -1, minWidth = -1, minHeight = -1; public bool ignoreLayout; }
+	public class LayoutGroup : UIBehaviour { public float spacing; }
+	public class VerticalLayoutGroup : LayoutGroup { }
+	public class HorizontalLayoutGroup : LayoutGroup { }
+	public class ContentSizeFitter : UIBehaviour { }
+	public class Mask : UIBehaviour { }
+}
