@@ -98,7 +98,7 @@ public class SplashScript : MonoBehaviour {
 
 	IEnumerator CheckVersionAndLoad()
 	{
-		string URL = "http://game-studio.example/dronewars/version.php";
+		string URL = WebCommunication.instance.versionURL;
 
 		WWW www = new WWW (URL);
 

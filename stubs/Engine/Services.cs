@@ -70,7 +70,13 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception e) => Write("Exception: ", e);
+		static readonly HashSet<string> seen = new HashSet<string>();
+		/// <summary>The exception and where it was thrown, once for each place.</summary>
+		public static void LogException(Exception e)
+		{
+			string where = string.Join(" <- ", (e.StackTrace ?? "").Split('\n').Take(3).Select(l => l.Trim()));
+			if (seen.Add(e.GetType().Name + where)) Write("Exception: ", e.GetType().Name + ": " + e.Message + " " + where);
+		}
 	}
 
 	/// <summary>Kept in the file that <see cref="Path"/> names (the start's --prefs), in memory when none is set.</summary>

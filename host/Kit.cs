@@ -1,0 +1,72 @@
+// Helpers of the scene builders: objects, children, and the wiring of the game's own references.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Kit
+{
+	static readonly List<GameObject> made = new List<GameObject>();
+
+	public static void Clear() => made.RemoveAll(g => !g);
+
+	public static GameObject Obj(string name, Transform parent = null, bool active = true)
+	{
+		var go = new GameObject(name, typeof(RectTransform));
+		if (parent != null) go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		made.Add(go);
+		return go;
+	}
+
+	public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component => Obj(name, parent, active).AddComponent<T>();
+
+	/// <summary>Gives an object count children named name_0.., each with the given components.</summary>
+	public static GameObject[] Children(Transform parent, int count, string name, params Type[] components)
+	{
+		return Enumerable.Range(0, count).Select(i =>
+		{
+			var child = Obj(name + "_" + i, parent);
+			foreach (var t in components) child.AddComponent(t);
+			return child;
+		}).ToArray();
+	}
+
+	static T Existing<T>() where T : Component => made.Where(g => g).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+	static Component Existing(Type type) => made.Where(g => g).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+
+	/// <summary>
+	/// Points each unset field of the game's own component types at the scene's component of that
+	/// type, or else at a new child holding one (wired the same way), as a scene's author would.
+	/// </summary>
+	public static void Wire(Component component)
+	{
+		var pending = new Queue<Component>();
+		pending.Enqueue(component);
+		while (pending.Count > 0)
+		{
+			var c = pending.Dequeue();
+			foreach (var f in Fields(c.GetType()))
+			{
+				if (f.GetValue(c) is UnityEngine.Object o && o) continue;
+				var existing = Existing(f.FieldType);
+				if (existing == null)
+				{
+					existing = Obj(f.Name, c.transform).AddComponent(f.FieldType);
+					pending.Enqueue(existing);
+				}
+				f.SetValue(c, existing);
+			}
+		}
+	}
+
+	static IEnumerable<FieldInfo> Fields(Type type)
+	{
+		for (Type t = type; t != null && t.Assembly == typeof(MenuSceneScript).Assembly; t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
+					&& typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(MenuSceneScript).Assembly)
+					yield return f;
+	}
+}
