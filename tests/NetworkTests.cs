@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class NetworkTests : GameTest
+{
+	static (NetworkStream, NetworkStream, Action) Pair()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var a = new TcpClient();
+		a.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+		var b = listener.AcceptTcpClient();
+		listener.Stop();
+		return (a.GetStream(), b.GetStream(), () => { a.Close(); b.Close(); });
+	}
+
+	static void Write(NetworkStream to, NetworkCommand cmd, ISerializable data)
+	{
+		var frame = new RawNetworkData();
+		frame.SetCommand(cmd);
+		frame.data = data;
+		if (data == null) frame.dataInfo = 0xFF;
+		byte[] bytes = frame.SerializeClass();
+		to.Write(bytes, 0, bytes.Length);
+	}
+
+	static RawNetworkData Read(NetworkStream from)
+	{
+		var frame = new RawNetworkData();
+		frame.DeserializeClass(from);
+		return frame;
+	}
+
+	static void AssertSame(object expected, object actual)
+	{
+		Assert.Equal(expected.GetType(), actual.GetType());
+		foreach (var f in expected.GetType().GetFields())
+		{
+			object e = f.GetValue(expected), a = f.GetValue(actual);
+			if (e is IDictionary de) Assert.Equal(de.Cast<object>(), ((IDictionary)a).Cast<object>());
+			else if (e is IEnumerable<MovingCrateInfo> crates) Assert.Equal(crates.Select(c => (c.crateId, c.coordinateX, c.coordinateY, c.rotation)), ((IEnumerable<MovingCrateInfo>)a).Select(c => (c.crateId, c.coordinateX, c.coordinateY, c.rotation)));
+			else if (e is IEnumerable ee && !(e is string)) Assert.Equal(ee.Cast<object>(), ((IEnumerable)a).Cast<object>());
+			else Assert.Equal(e, a);
+		}
+	}
+
+	[Fact]
+	public void EveryPayloadTheGameSendsReadsBackTheSame()
+	{
+		var fullUpdate = new DuelUpdate
+		{
+			context = DuelUpdateContext.MoveCrate, remainingTime = 99, healthOpponent = 4, healthMe = 7, crateId = 3, crateZoneId = 1, deliveredCrates = 2,
+			sessionPoints = 250, goodId = 9, powerUpType = (byte)PowerUpType.MachineGun, powerUpLevel = 4, powerUpId = 5,
+			damageCoordinate_x = 1.5f, damageCoordinate_y = -2.25f, crateCoordinates_x = 3, crateCoordinates_y = 4, powerUpCoordinate_x = -5,
+			powerUpCoordinate_y = 6, portalDestinationX = 7.5f, portalDestinationY = -8, rotatingPlatformRotation = 45, rocketId = 65000,
+			movingCrates = Enumerable.Range(0, 15).Select(i => new MovingCrateInfo { crateId = (byte)i, coordinateX = i, coordinateY = -i, rotation = i * 3 }).ToList()
+		};
+		var cases = new (NetworkCommand, ISerializable)[]
+		{
+			(NetworkCommand.Connect, new ConnectData { name = "twelve_chars", id = 77, scores = 5, rank = 300, wins = 4, losses = 2, mapId = 3, isConnected = true, droneIndex = 15, bodyIndex = 35, baseIndex = 20, version = 1 }),
+			(NetworkCommand.StartDuel, new DuelData { opponentId = 8, opponentName = "Raven", opponentRank = 520, opponentWins = 70, opponentLosses = 41, isAI = true, opponentDroneIndex = 2, opponentBodyIndex = 3, opponentBaseIndex = 4, mapID = 1, isChallenge = true }),
+			(NetworkCommand.UpdatePosition, new PositionData { rotation = 12.5f, position_x = -3, position_y = 4 }),
+			(NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { 2, 3 }, { 9, 1 } } }),
+			(NetworkCommand.GameRules, new GameRules { myDrone = 1, isLeader = false, opponentActivatedPowerUps = new Dictionary<byte, byte> { { 0, 5 } }, removedPowerUps = new byte[] { 1, 4, 5 } }),
+			(NetworkCommand.DuelUpdate, fullUpdate),
+			(NetworkCommand.EndDuel, new EndDuelData { type = EndDuelType.SuddenDeathLoose, myDeliveredCrates = 3, opponentDeliveredCrates = 1, myHealth = 9, opponentHealth = 0 }),
+			(NetworkCommand.PlayerDataUpdate, new PlayerDataUpdate { rank = 1000, points = 123456, wins = 50, losses = 60, mapId = 2, droneIndex = 7, bodyIndex = 30, baseIndex = 29 }),
+			(NetworkCommand.AI_PlayerDataUpdate, new AI_PlayerDataUpdate { id = 3, points = 0, rank = 130, losses = 10, wins = 12 }),
+			(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = Enumerable.Range(1, 50).Select(i => (uint)i).ToArray(), results = new bool[0] }),
+			(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo { gameIds = Enumerable.Range(1, 50).Select(i => (uint)i).ToArray(), results = Enumerable.Range(0, 50).Select(i => i % 3 == 0).ToArray() }),
+			(NetworkCommand.ChallengePlayer, new ChallengeInfo { playerId = 12, playerName = "alice" }),
+			(NetworkCommand.DeclineChallengePlayer, new ChallengeInfo { playerId = 12, playerName = "" }),
+		};
+		var (client, server, close) = Pair();
+		try
+		{
+			foreach (var (cmd, data) in cases)
+			{
+				Write(client, cmd, data);
+				var frame = Read(server);
+				Assert.Equal(cmd, frame.networkCommand);
+				AssertSame(data, frame.data);
+			}
+			Write(client, NetworkCommand.SetLookingForOpponent, null);
+			var empty = Read(server);
+			Assert.Equal(NetworkCommand.SetLookingForOpponent, empty.networkCommand);
+			Assert.Null(empty.data);
+		}
+		finally { close(); }
+	}
+
+	/// <summary>A second player's device, speaking the game's frames.</summary>
+	sealed class OtherDevice : IDisposable
+	{
+		readonly TcpClient socket = new TcpClient();
+		public readonly NetworkStream stream;
+		public OtherDevice(uint id, string name)
+		{
+			socket.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
+			stream = socket.GetStream();
+			Write(stream, NetworkCommand.Connect, new ConnectData { name = name, id = id, version = SerializationUtillity.version });
+			Assert.True(((ConnectData)Expect(NetworkCommand.Connect).data).isConnected);
+		}
+		public RawNetworkData Expect(NetworkCommand cmd)
+		{
+			var deadline = DateTime.Now.AddSeconds(10);
+			while (DateTime.Now < deadline)
+			{
+				if (!stream.DataAvailable) { Engine.Frame(); Thread.Sleep(2); continue; }
+				var frame = Read(stream);
+				if (frame.networkCommand == cmd) return frame;
+			}
+			throw new Exception("no " + cmd);
+		}
+		public void Dispose() => socket.Close();
+	}
+
+	[Fact]
+	public void AnotherProtocolVersionIsRefused()
+	{
+		var (_, _, close) = Pair();
+		close();
+		using var socket = new TcpClient();
+		socket.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
+		Write(socket.GetStream(), NetworkCommand.Connect, new ConnectData { name = "old", id = 1, version = (ushort)(SerializationUtillity.version + 1) });
+		Assert.False(((ConnectData)Read(socket.GetStream()).data).isConnected);
+	}
+
+	[Fact]
+	public void SearchingAloneGetsAnAIDuelNearTheRank()
+	{
+		var menu = Register(NewName("ai"));
+		PlayerData.Rank = 250;
+		CommunicationScript.UpdatePlayerStats();
+		CommunicationScript.instance.OnFindMatch(true);
+		Until(() => PlayerData.OpponentName == "Falcon");
+		Assert.Equal(260u, PlayerData.OpponentRank);
+		Assert.Equal("Falcon", menu.txtMultiplayerOpponentName.text);
+		Assert.True(CommunicationScript.instance.isLoadingSceneToPlayWithAI);
+	}
+
+	[Fact]
+	public void TwoSearchingPlayersArePairedGetGameRulesAndHearEachOther()
+	{
+		var menu = Register(NewName("pvp"));
+		var me = Server.Players.ByName(PlayerData.MyName);
+		using var other = new OtherDevice(9000, "rival");
+		Write(other.stream, NetworkCommand.SetLookingForOpponent, null);
+		Write(other.stream, NetworkCommand.FindMatch, new DuelData { opponentName = "rival", isAI = false });
+		other.Expect(NetworkCommand.FindMatch);
+
+		menu.ShowMultiPlayerWindow();
+		var start = (DuelData)other.Expect(NetworkCommand.StartDuel).data;
+		Assert.Equal(me.Id, start.opponentId);
+		Until(() => PlayerData.OpponentName == "rival");
+
+		Write(other.stream, NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { 9, 2 } } });
+		CommunicationScript.instance.SendMessage(NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { 2, 1 } } });
+		var rules = (GameRules)other.Expect(NetworkCommand.GameRules).data;
+		Assert.Equal(new Dictionary<byte, byte> { { 2, 1 } }, rules.opponentActivatedPowerUps);
+		Assert.Equal(3, rules.removedPowerUps.Length);
+
+		CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.CrateAttached, crateId = 4 });
+		var relayed = (DuelUpdate)other.Expect(NetworkCommand.DuelUpdate).data;
+		Assert.Equal(DuelUpdateContext.CrateAttached, relayed.context);
+		Assert.Equal(4, relayed.crateId);
+	}
+}
