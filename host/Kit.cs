@@ -40,7 +40,7 @@ public static class Kit
 	/// Points each unset field of the game's own component types at the scene's component of that
 	/// type, or else at a new child holding one (wired the same way), as a scene's author would.
 	/// </summary>
-	public static void Wire(Component component)
+	public static void Wire(Component component, params string[] leaveUnset)
 	{
 		var pending = new Queue<Component>();
 		pending.Enqueue(component);
@@ -49,7 +49,7 @@ public static class Kit
 			var c = pending.Dequeue();
 			foreach (var f in Fields(c.GetType()))
 			{
-				if (f.GetValue(c) is UnityEngine.Object o && o) continue;
+				if (f.GetValue(c) is UnityEngine.Object o && o || leaveUnset.Contains(f.Name)) continue;
 				var existing = Existing(f.FieldType);
 				if (existing == null)
 				{

@@ -183,16 +183,7 @@ public static partial class Scenes
 		menu.shopToolboxes = Enumerable.Range(0, 2).Select(i => Kit.Add<ShopItemsScript>("toolbox_" + i, menu.shopWindow.transform)).ToArray();
 		menu.shopBatteryPacks = Enumerable.Range(0, 6).Select(i => Kit.Add<ShopItemsScript>("batteryPack_" + i, menu.shopWindow.transform)).ToArray();
 		foreach (var field in new[] { "freeTimerToolboxWindow", "cratesToolboxWindow", "doubleToolboxWindow" })
-		{
-			var window = Kit.Add<ToolboxRewardWindow>(field, root, false);
-			var items = UI("items", window.transform);
-			foreach (var item in new[] { "rlnItemOne", "rlnItemTwo", "rlnItemThree", "rlnItemFour" })
-			{
-				var t = Txt(item, items);
-				typeof(ToolboxRewardWindow).GetField(item).SetValue(window, t.gameObject.AddComponent<RollingNumberEffect>());
-			}
-			typeof(MenuSceneScript).GetField(field).SetValue(menu, window);
-		}
+			typeof(MenuSceneScript).GetField(field).SetValue(menu, ToolboxWindow(field, root));
 
 		menu.achievementsWindow = (RectTransform)UI("achievementsWindow", root, false);
 		for (int i = 0; i < 8; i++) Kit.Add<AchievementUIItem>("achievement_" + i, menu.achievementsWindow);

@@ -15,6 +15,8 @@ public static partial class Scenes
 		serverURL = server;
 		Engine.RegisterScene("Splash", Splash);
 		Engine.RegisterScene("MenuScene", Menu);
+		for (int i = 0; i < 4; i++) Engine.RegisterScene("PlayScene_" + i, Arena(i, false));
+		Engine.RegisterScene("Tutorial_2", Arena(0, true));
 	}
 
 	/// <summary>The persistent singletons, unless they exist: the web client, the sounds, the duel connection.</summary>

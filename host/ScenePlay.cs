@@ -1,0 +1,259 @@
+// The arena builders (PlayScene_0..3, Tutorial_1, Tutorial_2): the level, its two drones, crates,
+// crate zones, batteries, power-ups, sudden-death zones, pathfinding obstacles and the HUD.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	const int Crates = 3, Batteries = 6, PowerUps = 6;
+
+	static GameObject Sprite(string name, Transform parent, Vector2 position)
+	{
+		var go = Kit.Obj(name, parent);
+		go.transform.localPosition = position;
+		go.AddComponent<SpriteRenderer>();
+		return go;
+	}
+
+	static T Collider<T>(GameObject go, bool trigger, string tag = null) where T : Collider2D
+	{
+		var c = go.AddComponent<T>();
+		c.isTrigger = trigger;
+		if (tag != null) go.tag = tag;
+		return c;
+	}
+
+	/// <summary>A crate: its body, the hook point (child 0) and the bottom that enters a zone (child 1).</summary>
+	static GameObject Crate(string name, Transform parent, Vector2 position)
+	{
+		var crate = Sprite(name, parent, position);
+		crate.AddComponent<Rigidbody2D>().gravityScale = 1;
+		Collider<BoxCollider2D>(crate, false);
+		Collider<BoxCollider2D>(crate, true, "Collectable");
+		crate.AddComponent<HingeJoint2D>().enabled = false;
+		Collider<CircleCollider2D>(Kit.Obj("hookPoint", crate.transform), true, "CollectableHook");
+		Collider<BoxCollider2D>(Kit.Obj("crateBottom", crate.transform), true);
+		Kit.Add<MeshRenderer>("label", crate.transform).gameObject.AddComponent<TextMesh>();
+		return crate;
+	}
+
+	static GameObject Prefab(GameObject go) { Engine.Prefab(go); return go; }
+
+	/// <summary>A drone: body, rope with its hook, the four sprites under "helicopter", gun, HUD and AI.</summary>
+	static ControlScript Drone(int slot, LevelManagerScript level, Transform root)
+	{
+		var go = Kit.Obj("Drone_" + slot, root);
+		go.transform.position = new Vector2(slot == 0 ? -8 : 8, -3);
+		var body = go.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0.2f;
+		go.AddComponent<AudioSource>();
+		var drone = go.AddComponent<ControlScript>();
+		drone.attachedRigidbody = body;
+		drone.attachedAudioSource = go.GetComponent<AudioSource>();
+
+		var sprites = Kit.Obj("helicopter", go.transform).transform;
+		drone.droneSpritesParent = sprites;
+		foreach (var part in new[] { "Core", "Body", "Base" })
+		{
+			var p = Sprite(part, sprites, Vector2.zero);
+			Collider<PolygonCollider2D>(p, false);
+		}
+		var footboard = Kit.Obj("footboard", sprites);
+		Collider<BoxCollider2D>(footboard, false);
+
+		var rope = Kit.Add<RopeScript>("rope", go.transform);
+		drone.ropeScript = rope;
+		rope.helicopter = body;
+		rope.ropeElements = Enumerable.Range(0, 6).Select(i =>
+		{
+			var e = Kit.Obj(i == 5 ? "hook" : "chain_" + i, rope.transform);
+			e.AddComponent<Rigidbody2D>();
+			e.AddComponent<HingeJoint2D>();
+			e.AddComponent<SpriteRenderer>();
+			return e.transform;
+		}).ToArray();
+		rope.colliders = rope.ropeElements.Select(e => Collider<CircleCollider2D>(e.gameObject, true)).ToArray();
+		var hook = rope.ropeElements[5].gameObject.AddComponent<HookScript>();
+		Collider<BoxCollider2D>(hook.gameObject, true);
+		Kit.Obj("crateHolder", hook.transform);
+		hook.controlScript = drone;
+		hook.rs = rope;
+		hook.attachedRigidbody = hook.GetComponent<Rigidbody2D>();
+		drone.hookScript = hook;
+
+		var gun = Kit.Obj("gatlingGun", go.transform);
+		drone.gatlingGunParent = gun;
+		var turret = Kit.Obj("turret", gun.transform);
+		Kit.Obj("turretImage", turret.transform); Kit.Obj("bulletStart", turret.transform);
+		Kit.Add<TextMesh>("ammo", gun.transform);
+
+		drone.bomb = Kit.Obj("bomb", go.transform);
+		drone.bombPrefab = Prefab(Kit.Obj("bombPrefab", root));
+		drone.rocketPrefab = Prefab(Kit.Obj("rocketPrefab", root));
+		drone.rocketPrefab.AddComponent<Rigidbody2D>().gravityScale = 0;
+		drone.rocketPrefab.AddComponent<RocketScript>();
+		var rocketTap = Kit.Obj("Rocket", drone.rocketPrefab.transform);
+		rocketTap.layer = LayerMask.NameToLayer("Rocket");
+		Collider<CircleCollider2D>(rocketTap, true);
+		drone.propellerPrefab = Prefab(Kit.Obj("propellerPrefab", root));
+		drone.propellerPrefab.AddComponent<Animator>();
+		Sprite("blade", drone.propellerPrefab.transform, Vector2.zero); Sprite("hub", drone.propellerPrefab.transform, Vector2.zero);
+		drone.jetEnginePrefab = Prefab(Kit.Obj("jetEnginePrefab", root));
+		drone.jetEnginePrefab.AddComponent<ParticleSystem>();
+		drone.jetEngineCollPrefab = Prefab(Kit.Obj("jetEngineCollPrefab", root));
+		for (int i = 0; i < 4; i++) Collider<PolygonCollider2D>(Kit.Obj("jet_" + i, drone.jetEngineCollPrefab.transform), false);
+		drone.batteryMagnetCollider = Collider<BoxCollider2D>(Kit.Obj("magnet", go.transform), true);
+		var stunTarget = Kit.Obj("StuntTarget", go.transform);
+		stunTarget.layer = LayerMask.NameToLayer("StuntCollider");
+		Collider<CircleCollider2D>(stunTarget, true);
+		Kit.Obj("StunHand", go.transform);
+
+		var hud = Kit.Add<PlayerHUDScript>("HUD_" + slot, root);
+		hud.controlScript = drone;
+		drone.hudScript = hud;
+		foreach (var field in new[] { "rlnEndGamePoints", "rlnEndGameDeliveredCrates", "rlnEndGameGainedRank" })
+			typeof(PlayerHUDScript).GetField(field).SetValue(hud, Txt(field, hud.transform).gameObject.AddComponent<RollingNumberEffect>());
+		hud.txtEndGamePoints = hud.rlnEndGamePoints.GetComponent<Text>();
+		hud.txtEndGameDeliveredCrates = hud.rlnEndGameDeliveredCrates.GetComponent<Text>();
+		drone.txtName = Txt("txtName_" + slot, hud.transform);
+		drone.txtDeliveredCrates = Txt("txtDeliveredCrates_" + slot, hud.transform);
+		drone.txtPoints = Txt("txtPoints_" + slot, hud.transform);
+
+		var ai = Kit.Add<AI_Navigation>("AI_" + slot, go.transform);
+		ai.controlScript = drone;
+		ai.attachedRigidbody = body;
+		drone.aiNav = ai;
+		ai.borderColliders = Kit.Obj("borders", go.transform);
+		foreach (BorderCollision side in Enum.GetValues(typeof(BorderCollision)))
+		{
+			var border = Kit.Add<AI_BorderCollider>(side.ToString(), ai.borderColliders.transform);
+			border.side = side;
+			border.aiNavigation = ai;
+			Collider<BoxCollider2D>(border.gameObject, true);
+		}
+		return drone;
+	}
+
+	static Action Arena(int map, bool training) => () =>
+	{
+		Kit.Clear();
+		Singletons();
+		var root = Kit.Obj("Level").transform;
+		var cam = MainCamera();
+		cam.orthographicSize = 5;
+		var camera = cam.gameObject.AddComponent<CameraScript>();
+		camera.cam = cam;
+
+		var level = Kit.Add<LevelManagerScript>("LevelManager", root);
+		level.cameraScript = camera;
+		level.heliClampZone = Kit.Obj("clampZone", root);
+		level.heliClampZone.transform.localScale = new Vector3(30, 16, 1);
+		level.loadingScreen = Kit.Obj("loadingScreen", root);
+		var loadingImages = Kit.Obj("images", level.loadingScreen.transform).transform;
+		Kit.Obj("ipad", loadingImages); Kit.Obj("phone", loadingImages);
+		level.fadeOutScript = Kit.Add<FadeOutScript>("fade", root, false);
+		level.fadeOutScript.gameObject.AddComponent<Image>();
+		level.fadeOutScript.gameObject.AddComponent<CanvasGroup>();
+		level.damagePoolParent = Kit.Obj("damagePool", root).transform;
+		for (int i = 0; i < 4; i++) Kit.Add<Animator>("damage_" + i, level.damagePoolParent);
+
+		level.drones = new[] { Drone(0, level, root), Drone(1, level, root) };
+		level.spawnParticles = Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>("spawn_" + i, root)).ToArray();
+
+		level.levelCratesParent = Kit.Obj("crates", root).transform;
+		for (int i = 0; i < Crates; i++) Crate("crate_" + i, level.levelCratesParent, new Vector2(-4 + 4 * i, 2));
+		level.cratePrefab = Prefab(Crate("cratePrefab", root, Vector2.zero));
+		level.respawnCratePrefab = Prefab(Kit.Obj("respawnCrate", root));
+		level.respawnCratePrefab.AddComponent<MeshRenderer>();
+		level.levelCrateZones = Enumerable.Range(0, 2).Select(i =>
+		{
+			var zone = Kit.Add<CrateZoneScript>("crateZone_" + i, root);
+			zone.transform.position = new Vector2(i == 0 ? -12 : 12, -6);
+			zone.gameObject.AddComponent<SpriteRenderer>();
+			Collider<BoxCollider2D>(zone.gameObject, true);
+			return zone;
+		}).ToArray();
+
+		level.levelCollectables = Enumerable.Range(0, Batteries).Select(i =>
+		{
+			var battery = Sprite("battery_" + i, root, new Vector2(-5 + 2 * i, 5));
+			battery.AddComponent<PointScript>();
+			Collider<CircleCollider2D>(battery, true, "CollectablePoint");
+			return battery;
+		}).ToArray();
+		level.collectableSpawnPfb = Prefab(Kit.Obj("collectableSpawn", root));
+
+		GameObject PowerUpBox(string name, Transform parent, Vector2 position)
+		{
+			var box = Sprite(name, parent, position);
+			box.AddComponent<PowerUpScript>();
+			Collider<CircleCollider2D>(box, true, "RandomPowerUP");
+			return box;
+		}
+		level.levelPowerUpsParent = Kit.Obj("powerUps", root).transform;
+		for (int i = 0; i < PowerUps; i++) PowerUpBox("PowerUp_" + i, level.levelPowerUpsParent, new Vector2(-6 + 2.4f * i, -1));
+		level.powerUpPrefab = Prefab(PowerUpBox("powerUpPrefab", root, Vector2.zero));
+		level.respawnPowerUpPrefab = Prefab(Kit.Obj("respawnPowerUp", root));
+		level.respawnPowerUpPrefab.AddComponent<MeshRenderer>();
+
+		level.polyNav = Kit.Obj("PolyNav", root);
+		level.polyNav.AddComponent<PolyNav2D>();
+		var obstacle = Collider<PolygonCollider2D>(Kit.Obj("obstacle", level.polyNav.transform), false);
+		obstacle.points = new[] { new Vector2(-1, -3), new Vector2(1, -3), new Vector2(1, 1), new Vector2(-1, 1) };
+
+		level.suddenDeathEvents = Enumerable.Range(0, 2).Select(i =>
+		{
+			var zone = Kit.Add<SuddenDeathEventScript>("suddenDeath_" + i, root);
+			zone.transform.position = new Vector2(i == 0 ? -14 : 14, -8);
+			Collider<BoxCollider2D>(zone.gameObject, true);
+			return zone;
+		}).ToArray();
+		level.victoryToolboxWindow = ToolboxWindow("victoryToolboxWindow", root);
+
+		var powerUps = Kit.Add<PowerUpsManager>("PowerUpsManager", root);
+		powerUps.cameraScript = camera;
+		ButtonStateManager[] Buttons(string side, out Image[] images)
+		{
+			images = new Image[2];
+			var buttons = new ButtonStateManager[2];
+			for (int i = 0; i < 2; i++)
+			{
+				var img = Img(side + "PowerUp_" + i, powerUps.transform);
+				Img("fill", img.transform); Kit.Obj("icon", img.transform); Kit.Obj("lock", img.transform);
+				buttons[i] = img.gameObject.AddComponent<ButtonStateManager>();
+				images[i] = img;
+			}
+			return buttons;
+		}
+		powerUps.leftButtonStateManagers = Buttons("left", out powerUps.leftPowerUpImages);
+		powerUps.rightButtonStateManagers = Buttons("right", out powerUps.rightPowerUpImages);
+		powerUps.allPowerUpSprites = Enumerable.Range(0, 16).Select(i => new Sprite { name = ((PowerUpType)i).ToString() }).ToArray();
+		powerUps.bulletsParent = Kit.Obj("bullets", root).transform;
+		for (int i = 0; i < 10; i++)
+		{
+			var bullet = Kit.Obj("bullet_" + i, powerUps.bulletsParent, false);
+			bullet.AddComponent<Rigidbody2D>().gravityScale = 0;
+			Collider<CircleCollider2D>(bullet, false, "Bullet");
+		}
+		powerUps.forceFields = Enumerable.Range(0, 2).Select(i => { var f = Kit.Obj("ForceField", root, false); Kit.Obj("visual", f.transform); Collider<CircleCollider2D>(f, true, "ForceField"); return f; }).ToArray();
+		powerUps.tntPrefab = Prefab(Kit.Obj("tntPrefab", root));
+		foreach (var f in typeof(PowerUpsManager).GetFields().Where(f => f.FieldType == typeof(ParticleSystem[])))
+			f.SetValue(powerUps, Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>(f.Name + "_" + i, root)).ToArray());
+
+		Kit.Add<UIHelpScript>("UIHelp", root);
+		// Which drone is the player's is decided by the duel's rules.
+		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
+			Kit.Wire(item, "myDrone", "opponentDrone");
+	};
+
+	static ToolboxRewardWindow ToolboxWindow(string name, Transform root)
+	{
+		var window = Kit.Add<ToolboxRewardWindow>(name, root, false);
+		var items = UI("items", window.transform);
+		foreach (var item in new[] { "rlnItemOne", "rlnItemTwo", "rlnItemThree", "rlnItemFour" })
+			typeof(ToolboxRewardWindow).GetField(item).SetValue(window, Txt(item, items).gameObject.AddComponent<RollingNumberEffect>());
+		return window;
+	}
+}
