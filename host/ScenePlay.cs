@@ -32,7 +32,6 @@ public static partial class Scenes
 		crate.AddComponent<Rigidbody2D>().gravityScale = 1;
 		Collider<BoxCollider2D>(crate, false);
 		Collider<BoxCollider2D>(crate, true, "Collectable");
-		crate.AddComponent<HingeJoint2D>().enabled = false;
 		Collider<CircleCollider2D>(Kit.Obj("hookPoint", crate.transform), true, "CollectableHook");
 		Collider<BoxCollider2D>(Kit.Obj("crateBottom", crate.transform), true);
 		Kit.Add<MeshRenderer>("label", crate.transform).gameObject.AddComponent<TextMesh>();
@@ -211,6 +210,12 @@ public static partial class Scenes
 			return zone;
 		}).ToArray();
 		level.victoryToolboxWindow = ToolboxWindow("victoryToolboxWindow", root);
+		level.GameOveMenu = Kit.Obj("GameOveMenu", root, false);
+		level.txtResolution = Txt("txtResolution", level.GameOveMenu.transform);
+		level.txtGameOverMenuButton = Txt("txtGameOverMenuButton", level.GameOveMenu.transform);
+		level.imgStatusIcon = Img("imgStatusIcon", level.GameOveMenu.transform);
+		foreach (var hidden in new[] { "pauseMenu", "confetti", "transperantBackround", "freeToolboxOfferWindow", "noVideoAvailable" })
+			typeof(LevelManagerScript).GetField(hidden).SetValue(level, Kit.Obj(hidden, root, false));
 
 		var powerUps = Kit.Add<PowerUpsManager>("PowerUpsManager", root);
 		powerUps.cameraScript = camera;

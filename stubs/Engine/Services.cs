@@ -156,7 +156,7 @@ namespace UnityEngine
 	/// <summary>
 	/// A scene's blank placeholders: each serialized engine-type field of a new component that is
 	/// null gets the component of that type on its own object, or else a new blank object of that
-	/// type, a child of the component's object; arrays, lists
+	/// type, in a frame of its own under the component's object; arrays, lists
 	/// and events start empty, as the engine's serializer leaves them.
 	/// </summary>
 	static class Placeholders
@@ -176,8 +176,11 @@ namespace UnityEngine
 					f.SetValue(c, own);
 				else if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject))
 				{
-					var go = new GameObject(f.Name, typeof(RectTransform).IsAssignableFrom(t) || t.Namespace == "UnityEngine.UI");
-					go.transform.SetParent(c.transform, false);
+					bool ui = typeof(RectTransform).IsAssignableFrom(t) || t.Namespace == "UnityEngine.UI";
+					var frame = new GameObject(f.Name + " frame", ui);
+					frame.transform.SetParent(c.transform, false);
+					var go = new GameObject(f.Name, ui);
+					go.transform.SetParent(frame.transform, false);
 					f.SetValue(c, t == typeof(GameObject) ? go : t == typeof(Transform) || t == typeof(RectTransform) ? (object)go.transform : go.AddComponent(t));
 				}
 				else

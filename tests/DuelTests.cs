@@ -1,0 +1,144 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class DuelTests : GameTest
+{
+	/// <summary>Searches from the menu, gets an AI duel and waits until its rules apply.</summary>
+	static LevelManagerScript StartAIDuel(string prefix)
+	{
+		var menu = Register(NewName(prefix));
+		menu.ShowMultiPlayerWindow();
+		Until(() => LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied, 40);
+		return LevelManagerScript.instance;
+	}
+
+	static GameObject Child(GameObject go, string name) => go.transform.Find(name).gameObject;
+
+	[Fact]
+	public void AnAIDuelAssemblesBothDronesAndRunsTheClock()
+	{
+		var level = StartAIDuel("arena");
+		Assert.Equal(PlayerType.Multiplayer, level.myDrone.playerType);
+		Assert.Equal(PlayerType.AI, level.opponentDrone.playerType);
+		var core = level.myDrone.droneSpritesParent.GetChild(0);
+		Assert.Equal("droneCore_0", core.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal(PlayerData.SelectedDrone.Core.colliderPoints[0], core.GetComponent<PolygonCollider2D>().GetPath(0));
+		Assert.NotNull(level.myDrone.rotorAnimators ?? (object)level.myDrone.jetParticles);
+		Assert.Equal(3, PowerUpsCount(level));
+		Seconds(2.2f);
+		Assert.InRange(level.timer, 146, 148);
+	}
+
+	static int PowerUpsCount(LevelManagerScript level) => level.levelPowerUps.Count;
+
+	[Fact]
+	public void AHookedCrateDeliveredToAZoneCountsFifteenPoints()
+	{
+		var level = StartAIDuel("crate");
+		var drone = level.myDrone;
+		uint points = PlayerData.Points;
+		var crate = level.levelCrates[1].gameObject;
+
+		Engine.Contact(drone.hookScript.gameObject, Child(crate, "hookPoint"), "enter");
+		Assert.True(drone.hookScript.isCrateHookedUp);
+		Seconds(0.5f);
+		Engine.Contact(Child(crate, "crateBottom_my"), level.levelCrateZones[0].gameObject, "enter");
+
+		Assert.Equal(1, drone.deliveredCrates);
+		Assert.Equal(15, drone.sessionPoints);
+		Assert.Equal(points + 15, PlayerData.Points);
+		Assert.False(drone.hasCrateAttached);
+	}
+
+	[Fact]
+	public void AtZeroTheOneWithMoreCratesWinsAndTheServerKeepsTheResult()
+	{
+		var level = StartAIDuel("score");
+		var ai = Server.Players.ById(PlayerData.OpponentId);
+		uint aiLosses = ai.Losses + 1;
+		level.myDrone.deliveredCrates = 2;
+		level.opponentDrone.deliveredCrates = 1;
+		level.timer = 1;
+		Until(() => level.GameOveMenu.activeSelf);
+		Assert.Equal("You Win!", level.txtResolution.text);
+		Assert.Equal(1u, PlayerData.Wins);
+		var me = Server.Players.ByName(PlayerData.MyName);
+		Until(() => me.Wins == 1);
+		Until(() => ai.Losses == aiLosses);
+	}
+
+	[Fact]
+	public void EqualCratesAtZeroIsADrawAndFewerALoss()
+	{
+		var level = StartAIDuel("draw");
+		level.timer = 1;
+		Until(() => level.GameOveMenu.activeSelf);
+		Assert.Equal("Time is up. It's a tie!", level.txtResolution.text);
+		Assert.Equal(0u, PlayerData.Wins + PlayerData.Losses);
+
+		Restart();
+		PlayerPrefs.DeleteAll();
+		level = StartAIDuel("loss");
+		level.opponentDrone.deliveredCrates = 1;
+		level.timer = 1;
+		Until(() => level.GameOveMenu.activeSelf);
+		Assert.Equal("You lose", level.txtResolution.text);
+		Assert.Equal(1u, PlayerData.Losses);
+	}
+
+	[Fact]
+	public void ARocketAtTheOpponentTakesItsDamageAndADefusedOneNone()
+	{
+		var level = StartAIDuel("rocket");
+		var target = level.opponentDrone;
+		target.health = 15;
+		ushort id = level.myDrone.LaunchRocketToOpponent();
+		var rocket = level.activeRockets[id];
+		Until(() => !rocket);
+		Assert.Equal(15 - PlayerData.RocketDamage, target.health);
+
+		id = level.myDrone.LaunchRocketToOpponent();
+		level.activeRockets[id].GetComponent<RocketScript>().PrematureExplosion();
+		Assert.False(level.activeRockets.ContainsKey(id));
+		Seconds(1);
+		Assert.Equal(15 - PlayerData.RocketDamage, target.health);
+	}
+
+	[Fact]
+	public void ACollectedPowerUpIsActivatedAndRespawnsLater()
+	{
+		var level = StartAIDuel("collect");
+		var box = level.levelPowerUps.Values.First();
+		int id = LevelManagerScript.GetItemNameId(box.name);
+		int before = PowerUpsManager.instance.myActivatedPowerUps.Count;
+
+		Engine.Contact(level.myDrone.gameObject, box.gameObject, "enter");
+		Seconds(0.1f);
+
+		Assert.False(level.levelPowerUps.ContainsKey(id));
+		Assert.Equal(before + 1, PowerUpsManager.instance.myActivatedPowerUps.Count);
+		Assert.Contains(level.spawningPowerUps, s => s.position == (Vector2)box.position);
+	}
+
+	[Fact]
+	public void TheAIFindsAPathAroundAnObstacleAndSteersAlongIt()
+	{
+		var level = StartAIDuel("nav");
+		var ai = level.opponentDrone.aiNav;
+		var body = level.opponentDrone.attachedRigidbody;
+		body.position = new Vector2(-6, -1);
+		body.velocity = Vector2.zero;
+		ai.SetDestination(new Vector2(6, -1));
+		Until(() => ai.hasPath);
+		var path = (Vector2[])typeof(AI_Navigation).GetField("path", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+
+		Assert.True(path.Length > 1, string.Join(" ", path));
+		Assert.Contains(path, p => Mathf.Abs(p.x) <= 1.2f && (p.y >= 1 || p.y <= -3));
+		Assert.Equal(new Vector2(6, -1), path[path.Length - 1]);
+		Seconds(2);
+		Assert.True(body.position.x > -6, body.position.ToString());
+	}
+}
