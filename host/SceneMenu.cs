@@ -180,7 +180,15 @@ public static partial class Scenes
 
 		menu.shopWindow = UI("shopWindow", root, false).gameObject;
 		menu.shopWindow.AddComponent<ScrollRect>();
-		menu.shopToolboxes = Enumerable.Range(0, 2).Select(i => Kit.Add<ShopItemsScript>("toolbox_" + i, menu.shopWindow.transform)).ToArray();
+		// A toolbox's price sits two levels under its button.
+		menu.shopToolboxes = Enumerable.Range(0, 2).Select(i =>
+		{
+			var item = Kit.Add<ShopItemsScript>("toolbox_" + i, menu.shopWindow.transform);
+			var button = Kit.Add<Button>("button", item.transform);
+			button.gameObject.AddComponent<Image>();
+			item.txtPrice = Txt("txtPrice", UI("priceFrame", button.transform));
+			return item;
+		}).ToArray();
 		menu.shopBatteryPacks = Enumerable.Range(0, 6).Select(i => Kit.Add<ShopItemsScript>("batteryPack_" + i, menu.shopWindow.transform)).ToArray();
 		foreach (var field in new[] { "freeTimerToolboxWindow", "cratesToolboxWindow", "doubleToolboxWindow" })
 			typeof(MenuSceneScript).GetField(field).SetValue(menu, ToolboxWindow(field, root));

@@ -818,7 +818,7 @@ public class PowerUpsManager : MonoBehaviour {
 		}
 
 		// Only a networked opponent is told. Against an AI, nothing is sent.
-		if (opponentDrone.playerType == PlayerType.Multiplayer) {
+		if (opponentDrone.playerType == PlayerType.Opponent) {
 			CommunicationScript.instance.SendMessage( NetworkCommand.DuelUpdate, 
 				new DuelUpdate {
 								context = DuelUpdateContext.DeactivatePowerUp,
@@ -1147,7 +1147,7 @@ public class PowerUpsManager : MonoBehaviour {
 		opponentDrone.Stun();
 
 		//Send message to opponent
-		if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Multiplayer) {
+		if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Opponent) {
 			CommunicationScript.instance.SendMessage( NetworkCommand.DuelUpdate, 
 				new DuelUpdate { context = DuelUpdateContext.UsePowerUp, powerUpType = (byte)PowerUpType.Stun } );
 		}

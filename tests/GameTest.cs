@@ -24,6 +24,7 @@ public abstract class GameTest : EngineTest
 	protected GameTest()
 	{
 		_ = Server;
+		Mixpanel.Sent.Clear();
 		FreshStatics();
 		Scenes.Register(Url);
 	}
