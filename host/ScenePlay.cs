@@ -41,7 +41,7 @@ public static partial class Scenes
 	static GameObject Prefab(GameObject go) { Engine.Prefab(go); return go; }
 
 	/// <summary>A drone: body, rope with its hook, the four sprites under "helicopter", gun, HUD and AI.</summary>
-	static ControlScript Drone(int slot, LevelManagerScript level, Transform root)
+	static ControlScript Drone(int slot, LevelManagerScript level, Transform root, bool withAI = true)
 	{
 		var go = Kit.Obj("Drone_" + slot, root);
 		go.transform.position = new Vector2(slot == 0 ? -8 : 8, -3);
@@ -120,6 +120,7 @@ public static partial class Scenes
 		drone.txtDeliveredCrates = Txt("txtDeliveredCrates_" + slot, hud.transform);
 		drone.txtPoints = Txt("txtPoints_" + slot, hud.transform);
 
+		if (!withAI) return drone;
 		var ai = Kit.Add<AI_Navigation>("AI_" + slot, go.transform);
 		ai.controlScript = drone;
 		ai.attachedRigidbody = body;
@@ -135,7 +136,8 @@ public static partial class Scenes
 		return drone;
 	}
 
-	static Action Arena(int map, bool training) => () =>
+	/// <summary>stage: -1 a duel's arena, 0 the flight school (Tutorial_0), 1 the scripted duel (Tutorial_1).</summary>
+	static Action Arena(int map, int stage = -1) => () =>
 	{
 		Kit.Clear();
 		Singletons();
@@ -145,6 +147,11 @@ public static partial class Scenes
 		var camera = cam.gameObject.AddComponent<CameraScript>();
 		camera.cam = cam;
 
+		// The power-ups' manager wakes before the level, which reads it in its Awake; the flight
+		// school has none.
+		var powerUps = Kit.Add<PowerUpsManager>("PowerUpsManager", stage == 0 ? Kit.Obj("unused", null, false).transform : root);
+		Kit.Add<UIHelpScript>("UIHelp", root);
+		var tutorial = stage >= 0 ? Kit.Add<TutorialScript>("Tutorial", root) : null;
 		var level = Kit.Add<LevelManagerScript>("LevelManager", root);
 		level.cameraScript = camera;
 		level.heliClampZone = Kit.Obj("clampZone", root);
@@ -158,7 +165,7 @@ public static partial class Scenes
 		level.damagePoolParent = Kit.Obj("damagePool", root).transform;
 		for (int i = 0; i < 4; i++) Kit.Add<Animator>("damage_" + i, level.damagePoolParent);
 
-		level.drones = new[] { Drone(0, level, root), Drone(1, level, root) };
+		level.drones = stage == 0 ? new[] { Drone(0, level, root, false) } : new[] { Drone(0, level, root), Drone(1, level, root) };
 		level.spawnParticles = Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>("spawn_" + i, root)).ToArray();
 
 		level.levelCratesParent = Kit.Obj("crates", root).transform;
@@ -217,7 +224,7 @@ public static partial class Scenes
 		foreach (var hidden in new[] { "pauseMenu", "confetti", "transperantBackround", "freeToolboxOfferWindow", "noVideoAvailable" })
 			typeof(LevelManagerScript).GetField(hidden).SetValue(level, Kit.Obj(hidden, root, false));
 
-		var powerUps = Kit.Add<PowerUpsManager>("PowerUpsManager", root);
+
 		powerUps.cameraScript = camera;
 		ButtonStateManager[] Buttons(string side, out Image[] images)
 		{
@@ -247,11 +254,36 @@ public static partial class Scenes
 		foreach (var f in typeof(PowerUpsManager).GetFields().Where(f => f.FieldType == typeof(ParticleSystem[])))
 			f.SetValue(powerUps, Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>(f.Name + "_" + i, root)).ToArray());
 
-		Kit.Add<UIHelpScript>("UIHelp", root);
+		if (stage >= 0) Tutorial(tutorial, stage, level, root);
 		// Which drone is the player's is decided by the duel's rules.
 		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
-			Kit.Wire(item, "myDrone", "opponentDrone");
+			Kit.Wire(item, "myDrone", "opponentDrone", stage == 0 ? "aiNav" : "");
 	};
+
+	/// <summary>The tutorial's script: its landing circle and side zone (its two triggers), hints and end screen.</summary>
+	static void Tutorial(TutorialScript tutorial, int stage, LevelManagerScript level, Transform root)
+	{
+		tutorial.tutorialStage = stage;
+		tutorial.playerScript = level.drones[0];
+		tutorial.hookScript = level.drones[0].hookScript;
+		Collider<CircleCollider2D>(tutorial.gameObject, true);
+		Collider<BoxCollider2D>(tutorial.gameObject, true).enabled = false;
+		tutorial.digits = Enumerable.Range(0, 4).Select(i => new Sprite { name = "digit_" + i }).ToArray();
+		tutorial.sprX = new Sprite { name = "x" };
+		tutorial.xSign = Kit.Add<SpriteRenderer>("xSign", tutorial.transform);
+		tutorial.batteries = Kit.Obj("batteries", root, false);
+		foreach (var battery in level.levelCollectables) battery.transform.SetParent(tutorial.batteries.transform);
+		tutorial.crate = level.levelCratesParent.gameObject;
+		tutorial.crateZone = level.levelCrateZones[0].gameObject;
+		foreach (var hidden in new[] { "tapAndHold", "arrowUp", "circleLandmark", "sprAccelerometer", "sideArrow", "zoomIcon", "bigArrow", "bubble_0", "bubble_1", "bubble_2", "rocketHint", "endScreen", "loadingScreen" })
+			typeof(TutorialScript).GetField(hidden).SetValue(tutorial, Kit.Obj(hidden, tutorial.transform, false));
+		tutorial.txtBatteries = Txt("txtBatteries", tutorial.endScreen.transform).gameObject.AddComponent<RollingNumberEffect>();
+		tutorial.txtCrates = Txt("txtCrates", tutorial.endScreen.transform).gameObject.AddComponent<RollingNumberEffect>();
+		var collectables = Kit.Add<TutorialCollectables>("TutorialCollectables", root);
+		collectables.batteries = Enumerable.Range(0, 5).Select(i => Kit.Obj("flyingBattery_" + i, collectables.transform, false).transform).ToArray();
+		collectables.crates = Enumerable.Range(0, 3).Select(i => Kit.Obj("flyingCrate_" + i, collectables.transform, false).transform).ToArray();
+		if (stage == 0) level.drones[0].areGameRulesApplied = true;
+	}
 
 	static ToolboxRewardWindow ToolboxWindow(string name, Transform root)
 	{

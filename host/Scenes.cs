@@ -15,8 +15,10 @@ public static partial class Scenes
 		serverURL = server;
 		Engine.RegisterScene("Splash", Splash);
 		Engine.RegisterScene("MenuScene", Menu);
-		for (int i = 0; i < 4; i++) Engine.RegisterScene("PlayScene_" + i, Arena(i, false));
-		Engine.RegisterScene("Tutorial_2", Arena(0, true));
+		for (int i = 0; i < 4; i++) Engine.RegisterScene("PlayScene_" + i, Arena(i));
+		Engine.RegisterScene("Tutorial_0", Arena(0, 0));
+		Engine.RegisterScene("Tutorial_1", Arena(0, 1));
+		Engine.RegisterScene("Tutorial_2", Arena(0));
 	}
 
 	/// <summary>The persistent singletons, unless they exist: the web client, the sounds, the duel connection.</summary>
