@@ -140,6 +140,8 @@ public static partial class Scenes
 			return item;
 		}).ToArray();
 
+		menu.txtCratesChestText = Txt("txtCratesChestText", root);
+		menu.txtCratesChestText.gameObject.AddComponent<RollingNumberEffect>();
 		menu.allPowerUpsSprites = Enumerable.Range(0, 16).Select(i => new Sprite { name = ((PowerUpType)i).ToString() }).ToArray();
 		menu.mainButtonAnimations = Enumerable.Range(0, 4).Select(i => main.GetChild(4 + i).gameObject.AddComponent<Animator>()).ToArray();
 

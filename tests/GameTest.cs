@@ -72,7 +72,7 @@ public abstract class GameTest : EngineTest
 	{
 		var clock = Stopwatch.StartNew();
 		while (!condition() && clock.Elapsed.TotalSeconds < seconds) { Engine.Frame(); Thread.Sleep(1); }
-		Assert.True(condition(), "not reached in " + seconds + " s; errors: " + string.Join(" | ", Engine.Errors.Select(e => e.Message)));
+		Assert.True(condition(), "not reached in " + seconds + " s; errors: " + string.Join(" | ", Engine.Errors.Select(e => e.Message + " " + e.StackTrace?.Split('\n')[0].Trim())));
 	}
 
 	protected static void Seconds(float s) { for (int i = 0; i < s * 60; i++) { Engine.Frame(); Thread.Sleep(1); } }
