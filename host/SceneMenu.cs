@@ -208,6 +208,10 @@ public static partial class Scenes
 			return item;
 		}).ToArray();
 
+		menu.challengedPopup = Kit.Add<Animator>("challengedPopup", root, false);
+		menu.noFriendsText = UI("noFriendsText", menu.friendsWindow, false).gameObject;
+		menu.friendsScroller = UI("friendsScroller", menu.friendsWindow, false).gameObject;
+
 		menu.settingsWindow = (RectTransform)UI("settingsWindow", root, false);
 		foreach (var field in new[] { "txtSettingsFacebookButton", "txtSettingsVibrationsButton" })
 		{

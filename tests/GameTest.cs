@@ -103,4 +103,48 @@ public abstract class GameTest : EngineTest
 		Engine.Reset();
 		FreshStatics();
 	}
+
+	protected static void Write(System.Net.Sockets.NetworkStream to, NetworkCommand cmd, ISerializable data)
+	{
+		var frame = new RawNetworkData();
+		frame.SetCommand(cmd);
+		frame.data = data;
+		if (data == null) frame.dataInfo = 0xFF;
+		byte[] bytes = frame.SerializeClass();
+		to.Write(bytes, 0, bytes.Length);
+	}
+
+	protected static RawNetworkData Read(System.Net.Sockets.NetworkStream from)
+	{
+		var frame = new RawNetworkData();
+		frame.DeserializeClass(from);
+		return frame;
+	}
+
+	/// <summary>A second player's device, speaking the game's frames.</summary>
+	protected sealed class OtherDevice : IDisposable
+	{
+		readonly System.Net.Sockets.TcpClient socket = new System.Net.Sockets.TcpClient();
+		public readonly System.Net.Sockets.NetworkStream stream;
+		public OtherDevice(uint id, string name)
+		{
+			socket.Connect(System.Net.IPAddress.Loopback, GameServer.DuelServer.Port);
+			stream = socket.GetStream();
+			Write(stream, NetworkCommand.Connect, new ConnectData { name = name, id = id, version = SerializationUtillity.version });
+			Assert.True(((ConnectData)Expect(NetworkCommand.Connect).data).isConnected);
+		}
+		public RawNetworkData Expect(NetworkCommand cmd)
+		{
+			var deadline = DateTime.Now.AddSeconds(10);
+			while (DateTime.Now < deadline)
+			{
+				if (!stream.DataAvailable) { Engine.Frame(); Thread.Sleep(2); continue; }
+				var frame = Read(stream);
+				if (frame.networkCommand == cmd) return frame;
+			}
+			throw new Exception("no " + cmd);
+		}
+		public void Dispose() => socket.Close();
+	}
+
 }

@@ -21,23 +21,6 @@ public class NetworkTests : GameTest
 		return (a.GetStream(), b.GetStream(), () => { a.Close(); b.Close(); });
 	}
 
-	static void Write(NetworkStream to, NetworkCommand cmd, ISerializable data)
-	{
-		var frame = new RawNetworkData();
-		frame.SetCommand(cmd);
-		frame.data = data;
-		if (data == null) frame.dataInfo = 0xFF;
-		byte[] bytes = frame.SerializeClass();
-		to.Write(bytes, 0, bytes.Length);
-	}
-
-	static RawNetworkData Read(NetworkStream from)
-	{
-		var frame = new RawNetworkData();
-		frame.DeserializeClass(from);
-		return frame;
-	}
-
 	static void AssertSame(object expected, object actual)
 	{
 		Assert.Equal(expected.GetType(), actual.GetType());
@@ -94,32 +77,6 @@ public class NetworkTests : GameTest
 			Assert.Null(empty.data);
 		}
 		finally { close(); }
-	}
-
-	/// <summary>A second player's device, speaking the game's frames.</summary>
-	sealed class OtherDevice : IDisposable
-	{
-		readonly TcpClient socket = new TcpClient();
-		public readonly NetworkStream stream;
-		public OtherDevice(uint id, string name)
-		{
-			socket.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
-			stream = socket.GetStream();
-			Write(stream, NetworkCommand.Connect, new ConnectData { name = name, id = id, version = SerializationUtillity.version });
-			Assert.True(((ConnectData)Expect(NetworkCommand.Connect).data).isConnected);
-		}
-		public RawNetworkData Expect(NetworkCommand cmd)
-		{
-			var deadline = DateTime.Now.AddSeconds(10);
-			while (DateTime.Now < deadline)
-			{
-				if (!stream.DataAvailable) { Engine.Frame(); Thread.Sleep(2); continue; }
-				var frame = Read(stream);
-				if (frame.networkCommand == cmd) return frame;
-			}
-			throw new Exception("no " + cmd);
-		}
-		public void Dispose() => socket.Close();
 	}
 
 	[Fact]

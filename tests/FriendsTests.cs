@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FriendsTests : GameTest
+{
+	GameServer.Player pal;
+
+	/// <summary>Signs in as "me" with friends pal (registered, rank 77) and a stranger (not playing).</summary>
+	MenuSceneScript FriendsOpen(bool palOnline, out OtherDevice palDevice)
+	{
+		string palName = NewName("pal");
+		lock (Server.Players.Lock) pal = Server.Players.Add(new GameServer.Player { Name = palName, Password = "x", Rank = 77, FbId = "fb" + palName });
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", "fbme" + palName + ":Me");
+		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "fb" + palName + ":Pal,fbnobody:Stranger");
+		var menu = Register(NewName("me"));
+		palDevice = palOnline ? new OtherDevice(pal.Id, palName) : null;
+		menu.ShowFriendsWindow();
+		menu.OnFBConnectClicked();
+		Until(() => menu.friendsScroller.activeSelf);
+		return menu;
+	}
+
+	UIFacebookFriendItem PalRow(MenuSceneScript menu) => menu.facebookItems.First(i => i.gameObject.activeSelf && i.fbProfile.gameID == pal.Id);
+
+	[Fact]
+	public void SigningInRegistersTheIdAndListsTheRegisteredFriendsWithRankAndOnlineState()
+	{
+		var menu = FriendsOpen(true, out var device);
+		using (device)
+		{
+			Assert.Equal("fbme" + pal.Name, Server.Players.ByName(PlayerData.MyName).FbId);
+			var rows = menu.facebookItems.Where(i => i.gameObject.activeSelf).ToList();
+			Assert.Equal(2, rows.Count);
+			var row = PalRow(menu);
+			Assert.Equal(pal.Name, row.txtName.text);
+			Assert.Equal("77", row.txtRank.text);
+			Assert.Equal("1.", row.txtPosition.text);
+			Assert.True(row.fbProfile.isOnline);
+			Assert.False(menu.noFriendsText.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void AChallengeGoesToTheFriendAndHisDeclineShowsOnHisRow()
+	{
+		var menu = FriendsOpen(true, out var device);
+		using (device)
+		{
+			PalRow(menu).OnBattleClicked();
+			var challenge = (ChallengeInfo)device.Expect(NetworkCommand.ChallengePlayer).data;
+			Assert.Equal(PlayerData.ID, challenge.playerId);
+			Assert.Equal(PlayerData.MyName, challenge.playerName);
+
+			Write(device.stream, NetworkCommand.DeclineChallengePlayer, new ChallengeInfo { playerId = PlayerData.ID, playerName = "" });
+			Until(() => PalRow(menu).txtBattleButton.text == "Declined");
+		}
+	}
+
+	[Fact]
+	public void AChallengeToAFriendWhoWentOfflineSaysSo()
+	{
+		var menu = FriendsOpen(false, out _);
+		PalRow(menu).OnBattleClicked();
+		Until(() => PalRow(menu).txtBattleButton.text == "Just went offline");
+	}
+
+	[Fact]
+	public void AcceptingAFriendsChallengeStartsTheDuelForBoth()
+	{
+		var menu = FriendsOpen(true, out var device);
+		using (device)
+		{
+			Write(device.stream, NetworkCommand.ChallengePlayer, new ChallengeInfo { playerId = PlayerData.ID, playerName = pal.Name });
+			Until(() => menu.challengedPopup.gameObject.activeSelf);
+			Assert.Equal(pal.Name + " is challenging you to a battle", menu.txtChallengePopup.text);
+
+			menu.OnAcceptPlayerChallenge();
+			var duel = (DuelData)device.Expect(NetworkCommand.StartDuel).data;
+			Assert.True(duel.isChallenge);
+			Until(() => PlayerData.OpponentName == pal.Name);
+		}
+	}
+}
