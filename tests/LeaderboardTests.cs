@@ -1,0 +1,78 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LeaderboardTests : GameTest
+{
+	[Fact]
+	public void TheAllTimeListShowsTheServersPlayersByRankWithWhoIsOnline()
+	{
+		var menu = Register(NewName("list"));
+		lock (Server.Players.Lock) Server.Players.ByName(PlayerData.MyName).Rank = 100000;
+		menu.ShowLeaderBoard();
+		Until(() => menu.leaderBoardScrollview.activeSelf);
+
+		var rows = menu.leaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>();
+		var expected = Server.Players.All.OrderByDescending(p => p.Rank).Take(50).ToList();
+		Assert.Equal(expected.Count, rows.Length);
+		Assert.Equal(PlayerData.MyName, rows[0].txtName.text);
+		Assert.Equal(expected.Select(p => p.Name), rows.Select(r => r.txtName.text));
+		Assert.Equal(expected[1].Wins.ToString(), rows[1].txtWins.text);
+		Until(() => rows[0].imgOnlineStatus.color == PlayerData.GameGreenColor);
+		Assert.Equal(Color.white, rows.First(r => r.txtName.text == "Hawk").imgOnlineStatus.color);
+	}
+
+	[Fact]
+	public void TheDailyListShowsTodaysRanksAndThePrizes()
+	{
+		var menu = Register(NewName("daily"));
+		lock (Server.Players.Lock) Server.Players.ByName(PlayerData.MyName).DailyRank = 9000;
+		menu.ShowDailyLeaderboard();
+		Until(() => menu.dailyLeaderBoardScrollview.activeSelf && menu.dailyRanklistPrizes[2].text != "Loading...");
+
+		var first = menu.dailyLeaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>()[0];
+		Assert.Equal(PlayerData.MyName, first.txtName.text);
+		Assert.Equal("9000", first.txtRank.text);
+		Assert.Equal("I. 5000", menu.dailyRanklistPrizes[0].text);
+		Assert.Equal("III. 1000", menu.dailyRanklistPrizes[2].text);
+	}
+
+	[Fact]
+	public void AWonDailyRewardIsGrantedOnceAtTheNextLogin()
+	{
+		Register(NewName("reward"));
+		var me = Server.Players.ByName(PlayerData.MyName);
+		lock (Server.Players.Lock) me.DailyReward = 700;
+		uint points = PlayerData.Points;
+		Restart();
+
+		var menu = StartToMenu();
+		Until(() => PlayerData.Points == points + 700);
+		Assert.True(menu.dailyRewardLeaderboardWonWindow.activeSelf);
+		Assert.Equal(0, me.DailyReward);
+		Until(() => me.Points == points + 700);
+	}
+
+	[Fact]
+	public void AnotherPlayersProfileComesFromTheServerAndAnAIsWithItsCachedDrone()
+	{
+		var menu = Register(NewName("prof"));
+		string other = NewName("other");
+		lock (Server.Players.Lock) Server.Players.Add(new GameServer.Player { Name = other, Password = "x", Rank = 321, HighestRank = 400, Wins = 7, Losses = 2, SuddenWins = 1, MapId = 2, DroneIndex = 3, BodyIndex = 20, BaseIndex = 21 });
+
+		menu.profileWindow.ShowProfile(other, false);
+		var profile = menu.profileWindow;
+		Until(() => profile.windowSubParent.activeSelf);
+		Assert.Equal("321", profile.txtRank.text);
+		Assert.Equal("400", profile.txtHighestRank.text);
+		Assert.Equal("3.50", profile.txtWinLooseRatio.text);
+		Assert.Equal("1", profile.txtSuddenWins.text);
+		Assert.Equal(PlayerData.MapIdToName(2), profile.txtMapName.text);
+		Assert.Equal(DroneData.allDrones[3].name, profile.txtDroneName.text);
+
+		menu.profileWindow.ShowProfile("Raven", false);
+		Until(() => profile.txtRank.text == "520");
+		Assert.True(PlayerData.cachedAIs.ContainsKey("Raven"));
+		Assert.Equal(PlayerData.MapIdToName(PlayerData.CalculateUnlockedMapId(520)), profile.txtMapName.text);
+	}
+}
