@@ -149,16 +149,20 @@ public static partial class Scenes
 		menu.dronesShopWindow = UI("dronesShopWindow", root, false).gameObject;
 		menu.droneShopScrollerSnap = Pager("droneShopPager", menu.dronesShopWindow.transform, 16, (i, content) => DroneImages("drone_" + i, content));
 		menu.imgDroneShopSkills = Enumerable.Range(0, 6).Select(i => Skill("skill_" + i, menu.dronesShopWindow.transform)).ToArray();
+		menu.btnDroneShopSelect = Kit.Add<Button>("btnDroneShopSelect", menu.dronesShopWindow.transform);
+		Txt("text", menu.btnDroneShopSelect.transform);
 		menu.dronesGarageWindow = UI("dronesGarageWindow", root, false).gameObject;
 		var garage = menu.dronesGarageWindow.transform;
 		menu.droneGarageScrollerSnap = Pager("droneGaragePager", garage, 16, (i, content) => DroneImages("drone_" + i, content));
 		menu.imgDroneGarageSkills = Enumerable.Range(0, 6).Select(i => Skill("skill_" + i, garage)).ToArray();
-		menu.smallBodiesScrollerSnap = Pager("bodiesPager", garage, 22, (i, content) => { var s = UI("body_" + i, content); s.gameObject.AddComponent<LayoutElement>(); Img("image", s); return s; });
-		menu.smallBasesScrollerSnap = Pager("basesPager", garage, 22, (i, content) => { var s = UI("base_" + i, content); s.gameObject.AddComponent<LayoutElement>(); Img("image", s); return s; });
+		menu.smallBodiesScrollerSnap = Pager("bodiesPager", garage, 21, (i, content) => { var s = UI("body_" + i, content); s.gameObject.AddComponent<LayoutElement>(); Img("image", s); return s; });
+		menu.smallBasesScrollerSnap = Pager("basesPager", garage, 21, (i, content) => { var s = UI("base_" + i, content); s.gameObject.AddComponent<LayoutElement>(); Img("image", s); return s; });
+		// A part's buy panel: its price, then its buy button.
 		menu.smallBaseBuyParent = UI("smallBaseBuy", garage).gameObject;
-		Txt("price", UI("priceFrame", menu.smallBaseBuyParent.transform)); Txt("text", UI("buy", menu.smallBaseBuyParent.transform));
+		Txt("price", UI("priceFrame", menu.smallBaseBuyParent.transform)); Txt("text", Kit.Add<Button>("buy", menu.smallBaseBuyParent.transform).transform);
 		menu.smallBodyBuyParent = UI("smallBodyBuy", garage).gameObject;
-		Txt("price", UI("priceFrame", menu.smallBodyBuyParent.transform)); Txt("text", UI("buy", menu.smallBodyBuyParent.transform));
+		Txt("price", UI("priceFrame", menu.smallBodyBuyParent.transform)); Txt("text", Kit.Add<Button>("buy", menu.smallBodyBuyParent.transform).transform);
+		menu.txtDroneGarageSelectButton = Txt("txtDroneGarageSelectButton", Kit.Add<Button>("btnDroneGarageSelect", garage).transform);
 		foreach (var kind in new[] { "Power", "Speed" })
 		{
 			var panel = UI("upgrade" + kind, garage);
@@ -231,6 +235,14 @@ public static partial class Scenes
 		purchaser.menuScript = menu;
 		Kit.Wire(menu);
 		Kit.Wire(purchaser);
+		// Every button shows an image and a caption.
+		foreach (var f in typeof(MenuSceneScript).GetFields().Where(f => f.FieldType == typeof(Button) && f.GetValue(menu) == null))
+			f.SetValue(menu, Kit.Add<Button>(f.Name, UI(f.Name + " frame", root)));
+		foreach (var button in root.GetComponentsInChildren<Button>(true))
+		{
+			if (button.GetComponent<Image>() == null) button.gameObject.AddComponent<Image>();
+			if (button.GetComponentInChildren<Text>(true) == null) Txt("caption", button.transform);
+		}
 		Kit.Wire(profile);
 		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
 			Kit.Wire(item);
