@@ -45,9 +45,10 @@ public class AccountTests : GameTest
 	{
 		string name = NewName("log");
 		Register(name);
+		Restart();
+		System.Threading.Thread.Sleep(500);
 		var stored = Server.Players.ByName(name);
 		lock (Server.Players.Lock) { stored.Points = 4321; stored.Bolts = 17; stored.Wins = 3; stored.SuddenWins = 2; stored.PowerUps = "1_0_2_0_0_0_0_0_0_0_0_0_0_0_0_5"; }
-		Restart();
 
 		var menu = StartToMenu();
 		Until(() => CommunicationScript.instance.isLoggedIn);

@@ -94,6 +94,8 @@ public abstract class GameTest : EngineTest
 		menu.txtRegisterNickname.text = name;
 		menu.OnRegister();
 		Until(() => CommunicationScript.instance.isLoggedIn);
+		// What the connection sends when it opens reaches the server first.
+		Seconds(0.5f);
 		return menu;
 	}
 

@@ -8,14 +8,16 @@ public class LeaderboardTests : GameTest
 	public void TheAllTimeListShowsTheServersPlayersByRankWithWhoIsOnline()
 	{
 		var menu = Register(NewName("list"));
-		lock (Server.Players.Lock) Server.Players.ByName(PlayerData.MyName).Rank = 100000;
+		PlayerData.Rank = 100000;
+		WebCommunication.instance.SendStats();
+		Until(() => Server.Players.ByName(PlayerData.MyName).Rank == 100000);
 		menu.ShowLeaderBoard();
 		Until(() => menu.leaderBoardScrollview.activeSelf);
 
 		var rows = menu.leaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>();
 		var expected = Server.Players.All.OrderByDescending(p => p.Rank).Take(50).ToList();
 		Assert.Equal(expected.Count, rows.Length);
-		Assert.Equal(PlayerData.MyName, rows[0].txtName.text);
+		Assert.True(PlayerData.MyName == rows[0].txtName.text, string.Join(",", rows.Select(r => r.txtName.text + ":" + r.txtRank.text)) + " / " + string.Join(",", expected.Select(p => p.Name + ":" + p.Rank)));
 		Assert.Equal(expected.Select(p => p.Name), rows.Select(r => r.txtName.text));
 		Assert.Equal(expected[1].Wins.ToString(), rows[1].txtWins.text);
 		Until(() => rows[0].imgOnlineStatus.color == PlayerData.GameGreenColor);
@@ -26,7 +28,9 @@ public class LeaderboardTests : GameTest
 	public void TheDailyListShowsTodaysRanksAndThePrizes()
 	{
 		var menu = Register(NewName("daily"));
-		lock (Server.Players.Lock) Server.Players.ByName(PlayerData.MyName).DailyRank = 9000;
+		PlayerData.DailyRank = 9000;
+		WebCommunication.instance.SendStats();
+		Until(() => Server.Players.ByName(PlayerData.MyName).DailyRank == 9000);
 		menu.ShowDailyLeaderboard();
 		Until(() => menu.dailyLeaderBoardScrollview.activeSelf && menu.dailyRanklistPrizes[2].text != "Loading...");
 
@@ -42,9 +46,9 @@ public class LeaderboardTests : GameTest
 	{
 		Register(NewName("reward"));
 		var me = Server.Players.ByName(PlayerData.MyName);
-		lock (Server.Players.Lock) me.DailyReward = 700;
 		uint points = PlayerData.Points;
 		Restart();
+		lock (Server.Players.Lock) me.DailyReward = 700;
 
 		var menu = StartToMenu();
 		Until(() => PlayerData.Points == points + 700);
