@@ -69,4 +69,17 @@ public static class Kit
 					&& typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(MenuSceneScript).Assembly)
 					yield return f;
 	}
+
+	/// <summary>Every Button field of the game's components under root gets a button; each button an image and a caption.</summary>
+	public static void Buttons(Transform root)
+	{
+		foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
+			foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(UnityEngine.UI.Button) && f.GetValue(c) == null))
+				f.SetValue(c, Obj(f.Name, Obj(f.Name + " frame", c.transform).transform).AddComponent<UnityEngine.UI.Button>());
+		foreach (var button in root.GetComponentsInChildren<UnityEngine.UI.Button>(true))
+		{
+			if (button.GetComponent<UnityEngine.UI.Image>() == null) button.gameObject.AddComponent<UnityEngine.UI.Image>();
+			if (button.GetComponentInChildren<UnityEngine.UI.Text>(true) == null) Obj("caption", button.transform).AddComponent<UnityEngine.UI.Text>();
+		}
+	}
 }

@@ -131,6 +131,7 @@ public static partial class Scenes
 			menu.mapPowerUpsParents[i] = UI("powerUps", map.transform);
 			for (int j = 0; j < 16; j++) Img("powerUp_" + j, menu.mapPowerUpsParents[i]).gameObject.SetActive(false);
 		}
+		menu.mapsScrollerSnap = Pager("mapsPager", menu.mapsWindow, 5, (i, content) => UI("arena_" + i, content));
 		menu.mapsDroneItems = Enumerable.Range(0, 16).Select(i =>
 		{
 			var item = Kit.Add<ArenaDroneItemScript>("arenaDrone_" + i, menu.mapsWindow);
@@ -200,6 +201,7 @@ public static partial class Scenes
 			typeof(MenuSceneScript).GetField(field).SetValue(menu, ToolboxWindow(field, root));
 
 		menu.achievementsWindow = (RectTransform)UI("achievementsWindow", root, false);
+		menu.achievementsWindow.gameObject.AddComponent<ScrollRect>();
 		for (int i = 0; i < 8; i++) Kit.Add<AchievementUIItem>("achievement_" + i, menu.achievementsWindow);
 
 		menu.friendsWindow = (RectTransform)UI("friendsWindow", root, false);
@@ -235,17 +237,24 @@ public static partial class Scenes
 		purchaser.menuScript = menu;
 		Kit.Wire(menu);
 		Kit.Wire(purchaser);
-		// Every button shows an image and a caption.
-		foreach (var f in typeof(MenuSceneScript).GetFields().Where(f => f.FieldType == typeof(Button) && f.GetValue(menu) == null))
-			f.SetValue(menu, Kit.Add<Button>(f.Name, UI(f.Name + " frame", root)));
-		foreach (var button in root.GetComponentsInChildren<Button>(true))
-		{
-			if (button.GetComponent<Image>() == null) button.gameObject.AddComponent<Image>();
-			if (button.GetComponentInChildren<Text>(true) == null) Txt("caption", button.transform);
-		}
-		Kit.Wire(profile);
 		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
 			Kit.Wire(item);
+		Kit.Buttons(root);
+		// Popups and dialogs start hidden; the sliders call the menu as the scene binds them.
+		foreach (var hidden in new[] { "noAddScreen", "sellDroneDialog", "versionMissmatchDialog", "serverMaintenanceScreen", "dailyRewardLeaderboardWonWindow",
+			"newMapRewardWindow", "customizationScreen", "friendsHintScreen", "multiplayerHand", "tutorialPowerUpHandOne", "tutorialPowerUpHandTwo",
+			"tutorialPowerUpHandThree", "menuNamesHints", "tutorialPopups", "chooseServer", "unclaimedAchievement", "newMapUnlockedNotification" })
+		{
+			var field = typeof(MenuSceneScript).GetField(hidden);
+			var go = (GameObject)field.GetValue(menu) ?? Kit.Obj(hidden, root);
+			go.SetActive(false);
+			field.SetValue(menu, go);
+		}
+		menu.soundsSlider = Kit.Add<Slider>("soundsSlider", menu.settingsWindow);
+		menu.soundsSlider.onValueChanged.AddListener(menu.OnVolumeSliderChange);
+		menu.musicSlider = Kit.Add<Slider>("musicSlider", menu.settingsWindow);
+		menu.musicSlider.onValueChanged.AddListener(menu.OnMusicSliderChange);
+		Kit.Wire(profile);
 	}
 
 	/// <summary>A leaderboard scroll view: its first child holds the rows, each with an online mark.</summary>

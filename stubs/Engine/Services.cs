@@ -176,10 +176,9 @@ namespace UnityEngine
 					f.SetValue(c, own);
 				else if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject))
 				{
-					bool ui = typeof(RectTransform).IsAssignableFrom(t) || t.Namespace == "UnityEngine.UI";
-					var frame = new GameObject(f.Name + " frame", ui);
+					var frame = new GameObject(f.Name + " frame", true);
 					frame.transform.SetParent(c.transform, false);
-					var go = new GameObject(f.Name, ui);
+					var go = new GameObject(f.Name, true);
 					go.transform.SetParent(frame.transform, false);
 					f.SetValue(c, t == typeof(GameObject) ? go : t == typeof(Transform) || t == typeof(RectTransform) ? (object)go.transform : go.AddComponent(t));
 				}
