@@ -58,7 +58,7 @@ public abstract class GameTest : EngineTest
 	}
 
 	/// <summary>A name that no other test registers.</summary>
-	protected static string NewName(string prefix) => prefix + Interlocked.Increment(ref names) + (Environment.ProcessId % 1000);
+	protected static string NewName(string prefix) => prefix.Substring(0, Math.Min(prefix.Length, 6)) + Interlocked.Increment(ref names) + (Environment.ProcessId % 1000);
 
 	/// <summary>A player past the tutorial, on a new device.</summary>
 	protected static void PastTutorial()

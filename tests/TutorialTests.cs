@@ -69,7 +69,7 @@ public class TutorialTests : GameTest
 
 		Assert.Equal(1, PlayerData.StunPowerUp.currentLevel);
 		Until(() => PlayerData.TutorialState == 3);
-		Assert.True(menu.tutorialPowerUpHandThree.activeSelf);
+		Until(() => menu.tutorialPowerUpHandThree.activeSelf);
 	}
 
 	[Fact]
