@@ -217,6 +217,9 @@ public static partial class Scenes
 			return zone;
 		}).ToArray();
 		level.victoryToolboxWindow = ToolboxWindow("victoryToolboxWindow", root);
+		level.rotatingPlatform = Kit.Obj("rotatingPlatform", root).AddComponent<Rigidbody2D>();
+		level.rotatingPlatform.gravityScale = 0;
+		for (int i = 0; i < 2; i++) level.rotatingPlatform.gameObject.AddComponent<SpringJoint2D>();
 		level.GameOveMenu = Kit.Obj("GameOveMenu", root, false);
 		level.txtResolution = Txt("txtResolution", level.GameOveMenu.transform);
 		level.txtGameOverMenuButton = Txt("txtGameOverMenuButton", level.GameOveMenu.transform);
@@ -235,6 +238,7 @@ public static partial class Scenes
 				var img = Img(side + "PowerUp_" + i, powerUps.transform);
 				Img("fill", img.transform); Kit.Obj("icon", img.transform); Kit.Obj("lock", img.transform);
 				buttons[i] = img.gameObject.AddComponent<ButtonStateManager>();
+				img.gameObject.AddComponent<Animator>();
 				images[i] = img;
 			}
 			return buttons;

@@ -72,7 +72,7 @@ public abstract class GameTest : EngineTest
 	{
 		var clock = Stopwatch.StartNew();
 		while (!condition() && clock.Elapsed.TotalSeconds < seconds) { Engine.Frame(); Thread.Sleep(1); }
-		Assert.True(condition(), "not reached in " + seconds + " s; errors: " + string.Join(" | ", Engine.Errors.Select(e => e.Message + " " + e.StackTrace?.Split('\n')[0].Trim())));
+		Assert.True(condition(), "not reached in " + seconds + " s; errors: " + string.Join(" | ", Engine.Errors.Select(e => e.Message + " " + string.Join(" <- ", (e.StackTrace ?? "").Split('\n').Take(3).Select(l => l.Trim()))).Distinct().Take(4)));
 	}
 
 	protected static void Seconds(float s) { for (int i = 0; i < s * 60; i++) { Engine.Frame(); Thread.Sleep(1); } }
@@ -99,9 +99,17 @@ public abstract class GameTest : EngineTest
 		return menu;
 	}
 
+	/// <summary>The app quits (closing its connection) before the engine is cleared.</summary>
+	public override void Dispose()
+	{
+		Engine.Quit();
+		base.Dispose();
+	}
+
 	/// <summary>The app starts again on the same device (the prefs stay).</summary>
 	protected static void Restart()
 	{
+		Engine.Quit();
 		Engine.Reset();
 		FreshStatics();
 	}

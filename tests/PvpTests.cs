@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PvpTests : GameTest
+{
+	/// <summary>The other player searches first (so he leads), this one searches, both get ready and the rules apply.</summary>
+	static LevelManagerScript StartDuel(OtherDevice other)
+	{
+		var menu = Register(NewName("pvp"));
+		Write(other.stream, NetworkCommand.SetLookingForOpponent, null);
+		Write(other.stream, NetworkCommand.FindMatch, new DuelData { opponentName = "rival", isAI = false });
+		other.Expect(NetworkCommand.FindMatch);
+		menu.ShowMultiPlayerWindow();
+		other.Expect(NetworkCommand.StartDuel);
+		Until(() => Engine.ActiveScene.StartsWith("PlayScene") && LevelManagerScript.instance != null, 30);
+		Until(() => CommunicationScript.instance.isPlayingRightNow);
+		Write(other.stream, NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { (byte)PowerUpType.Rocket, 1 } } });
+		var rules = (GameRules)other.Expect(NetworkCommand.GameRules).data;
+		Assert.True(rules.isLeader);
+		Until(() => LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied);
+		return LevelManagerScript.instance;
+	}
+
+	[Fact]
+	public void TheFollowerAppliesTheLeadersRulesClockAndEvents()
+	{
+		using var other = new OtherDevice(9100, "rival");
+		var level = StartDuel(other);
+		Assert.Same(level.drones[1], level.myDrone);
+		Assert.Equal(PlayerType.Opponent, level.opponentDrone.playerType);
+		Assert.False(CommunicationScript.instance.isLeader);
+		Assert.NotNull(PowerUpsManager.instance.GetOpponentActivePowerUp(PowerUpType.Rocket));
+
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.RemainingTime, remainingTime = 100 });
+		Until(() => level.timer == 100);
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.CrateDelivered, crateId = 0, crateZoneId = 0, deliveredCrates = 1, sessionPoints = 15 });
+		Until(() => level.opponentDrone.deliveredCrates == 1);
+		Write(other.stream, NetworkCommand.UpdatePosition, new PositionData { position_x = 3, position_y = 2, rotation = 0 });
+		Until(() => Vector2.Distance(level.opponentDrone.transform.position, new Vector2(3, 2)) < 0.5f);
+
+	}
+
+	[Fact]
+	public void TheLeadersEndShowsTheSameResultFromThisSide()
+	{
+		using var other = new OtherDevice(9200, "rival");
+		var level = StartDuel(other);
+		Write(other.stream, NetworkCommand.EndDuel, new EndDuelData { type = EndDuelType.TimerEnds, myDeliveredCrates = 0, opponentDeliveredCrates = 2, myHealth = 5, opponentHealth = 5 });
+		Until(() => level.GameOveMenu.activeSelf);
+		Assert.Equal("You lose", level.txtResolution.text);
+		Assert.Equal(1u, PlayerData.Losses);
+	}
+
+	[Fact]
+	public void WhenTheOtherPlayerDropsThisOneWins()
+	{
+		var other = new OtherDevice(9300, "rival");
+		var level = StartDuel(other);
+		other.Dispose();
+		Until(() => level.GameOveMenu.activeSelf);
+		Assert.Equal("Your enemy forfeit. You win!", level.txtResolution.text);
+		Assert.Equal(1u, PlayerData.Wins);
+	}
+}
