@@ -82,4 +82,20 @@ public class FriendsTests : GameTest
 			Until(() => PlayerData.OpponentName == pal.Name);
 		}
 	}
+
+	[Fact]
+	public void InvitingFriendsMovesTheInviteAchievementAndTheSettingSwitchesSignInOffAndOn()
+	{
+		var menu = FriendsOpen(false, out _);
+		int progress = PlayerData.allAchievements[4].Progress;
+		menu.InviteFriends();
+		Assert.Equal(progress + 2, PlayerData.allAchievements[4].Progress);
+
+		menu.OnSwitchFacebookClicked();
+		Assert.False(PlayerData.IsFacebookEnabled);
+		Assert.Equal("Disabled", menu.txtSettingsFacebookButton.text);
+		menu.OnSwitchFacebookClicked();
+		Assert.True(PlayerData.IsFacebookEnabled);
+		Assert.Equal("Enabled", menu.txtSettingsFacebookButton.text);
+	}
 }

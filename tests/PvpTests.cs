@@ -62,4 +62,36 @@ public class PvpTests : GameTest
 		Assert.Equal("Your enemy forfeit. You win!", level.txtResolution.text);
 		Assert.Equal(1u, PlayerData.Wins);
 	}
+
+	[Fact]
+	public void AStunTappedOnTheOpponentStunsHimAndTheOtherSideHearsItsUseAndEnd()
+	{
+		using var other = new OtherDevice(9400, "rival");
+		var level = StartDuel(other);
+		PowerUpsManager.instance.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.Stun, 0);
+		var target = level.opponentDrone.transform.Find("StuntTarget");
+		Input.SetTouch(true, Camera.main.WorldToScreenPoint(target.position));
+		Engine.Frame();
+		Input.SetTouch(false);
+		Assert.True(level.opponentDrone.isStunned);
+
+		var heard = new List<DuelUpdateContext>();
+		while (!heard.Contains(DuelUpdateContext.UsePowerUp) || !heard.Contains(DuelUpdateContext.DeactivatePowerUp))
+		{
+			var update = (DuelUpdate)other.Expect(NetworkCommand.DuelUpdate).data;
+			if (update.powerUpType == (byte)PowerUpType.Stun) heard.Add(update.context);
+		}
+	}
+
+	[Fact]
+	public void AForfeitCountsAsALossHereAndTellsTheOtherSide()
+	{
+		using var other = new OtherDevice(9500, "rival");
+		var level = StartDuel(other);
+		level.OnForfitClicked();
+		Assert.Equal(1u, PlayerData.Losses);
+		Assert.Equal(EndDuelType.OpponentUnreachable, ((EndDuelData)other.Expect(NetworkCommand.EndDuel).data).type);
+		var me = Server.Players.ByName(PlayerData.MyName);
+		Until(() => me.Losses == 1);
+	}
 }
