@@ -52,7 +52,9 @@ public class Commands
 		}
 	}
 
-	static GameObject Named(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+	/// <summary>An object by name or path ("Level/crates/crate_1"), or by Type.path to a component ("LevelManagerScript.myDrone").</summary>
+	static GameObject Named(string name) =>
+		(name.Contains('.') ? (Resolve(name, out _, out _) as Component)?.gameObject : GameObject.Find(name)) ?? throw new ArgumentException("no active object " + name);
 
 	static Type FindType(string name) =>
 		new[] { typeof(MenuSceneScript).Assembly, typeof(GameObject).Assembly }.Select(a => a.GetType(name) ?? a.GetType("UnityEngine.UI." + name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)
