@@ -21,7 +21,7 @@ public class PowerUpScript : MonoBehaviour {
 		isMoving = true;
 	}
 
-	void Update(){
+	protected virtual void Update(){
 		if(!isMoving){
 			return;
 		}

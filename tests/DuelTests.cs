@@ -6,15 +6,6 @@ using Object = UnityEngine.Object;
 
 public class DuelTests : GameTest
 {
-	/// <summary>Searches from the menu, gets an AI duel and waits until its rules apply.</summary>
-	static LevelManagerScript StartAIDuel(string prefix)
-	{
-		var menu = Register(NewName(prefix));
-		menu.ShowMultiPlayerWindow();
-		Until(() => LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied, 40);
-		return LevelManagerScript.instance;
-	}
-
 	static GameObject Child(GameObject go, string name) => go.transform.Find(name).gameObject;
 
 	[Fact]

@@ -99,6 +99,15 @@ public abstract class GameTest : EngineTest
 		return menu;
 	}
 
+	/// <summary>Searches from the menu, gets an AI duel and waits until its rules apply.</summary>
+	protected static LevelManagerScript StartAIDuel(string prefix)
+	{
+		var menu = Register(NewName(prefix));
+		menu.ShowMultiPlayerWindow();
+		Until(() => LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied, 40);
+		return LevelManagerScript.instance;
+	}
+
 	/// <summary>The app quits (closing its connection) before the engine is cleared.</summary>
 	public override void Dispose()
 	{

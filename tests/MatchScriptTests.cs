@@ -4,14 +4,6 @@ using Xunit;
 
 public class MatchScriptTests : GameTest
 {
-	static LevelManagerScript StartAIDuel(string prefix)
-	{
-		var menu = Register(NewName(prefix));
-		menu.ShowMultiPlayerWindow();
-		Until(() => LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied, 40);
-		return LevelManagerScript.instance;
-	}
-
 	[Fact]
 	public void TheCameraFollowsTheDroneAndZoomsInWhileItStandsOnAFootboard()
 	{
