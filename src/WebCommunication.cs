@@ -75,7 +75,6 @@ public class WebCommunication : MonoBehaviour {
 
 	IEnumerator Post(string url, Dictionary<string, string> data, Action<string> callback, bool callbackOnError){
 		WWWForm form = new WWWForm();
-		form.AddField("version", PlayerData.version);
 		if(data != null){
 			foreach(var pair in data){
 				form.AddField(pair.Key, pair.Value);
