@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-		static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static List<GameObject> deferred;
 		static string pendingScene;
@@ -38,7 +37,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
-			objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear(); Errors.Clear();
+			objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); Errors.Clear();
 			pendingScene = null; deferred = null; ActiveScene = "";
 			Time.Reset(); Input.Reset();
 		}
@@ -96,7 +95,6 @@ namespace UnityEngine
 			Resume(c => c.wait is WaitForFixedUpdate);
 			phase++;
 			foreach (var b in Behaviours().Where(b => b.started).ToList()) if (Runs(b)) Send(b, "Update");
-			RunInvokes();
 			Resume(c => c.wait is WaitForSeconds w ? Time.time >= c.until && c.frame < Time.frameCount
 				: c.wait is Coroutine other ? other.done
 				: !(c.wait is WaitForFixedUpdate || c.wait is WaitForEndOfFrame) && c.frame < Time.frameCount);
@@ -221,7 +219,7 @@ namespace UnityEngine
 			{
 				if (mb.enableSent) { mb.enableSent = false; Send(mb, "OnDisable"); }
 				if (mb.awoken) Send(mb, "OnDestroy");
-				StopCoroutines(mb); invokes.RemoveAll(i => i.owner == mb);
+				StopCoroutines(mb);
 			}
 			c.destroyed = true;
 		}
@@ -365,21 +363,6 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (var c in coroutines.Where(c => c.owner == owner).ToList()) { c.done = true; coroutines.Remove(c); }
-		}
-
-		// ---- invokes ----
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
-		internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && i.method == method);
-		static void RunInvokes()
-		{
-			foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
-			{
-				invokes.Remove(inv);
-				if (inv.owner.destroyed) continue;
-				if (inv.repeat > 0) invokes.Add((inv.owner, inv.method, inv.at + inv.repeat, inv.repeat));
-				if (Runs(inv.owner) || inv.owner.isActiveAndEnabled) Send(inv.owner, inv.method);
-			}
 		}
 	}
 

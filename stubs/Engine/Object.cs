@@ -134,9 +134,6 @@ namespace UnityEngine
 			if (name.Contains("/")) return Engine.Roots().Select(r => r.transform.Find(name.Substring(name.IndexOf('/') + 1)) is Transform t && r.name == name.Substring(0, name.IndexOf('/')) ? t.gameObject : null).FirstOrDefault(g => g != null);
 			return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindGameObjectWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
 	public class Component : Object
@@ -174,16 +171,9 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool awoken, started, enableSent;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, new object[0]));
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -226,7 +216,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(lr) * (inParent - lp);
 			return new Vector3(ls.x != 0 ? v.x / ls.x : 0, ls.y != 0 ? v.y / ls.y : 0, ls.z != 0 ? v.z / ls.z : 0);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public Transform parent { get => parentTransform; set => SetParent(value, true); }
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -260,15 +249,12 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string n) => Find(n);
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
 		public void SetSiblingIndex(int i)
 		{
 			if (parentTransform == null) return;
 			var list = parentTransform.children; list.Remove(this); list.Insert(Mathf.Clamp(i, 0, list.Count), this);
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 		public void Translate(Vector3 d, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * d : d;
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
@@ -283,7 +269,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
 		/// <summary>Anchors sit at one point of the parent, so the anchored position is the local one.</summary>
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
@@ -302,7 +287,5 @@ namespace UnityEngine
 			sizeDelta = max - min;
 			anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
 		}
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-		public enum Axis { Horizontal, Vertical }
 	}
 }

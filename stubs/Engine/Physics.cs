@@ -18,7 +18,6 @@ namespace UnityEngine
 		public bool isKinematic;
 		public RigidbodyConstraints2D constraints;
 		[NonSerialized] Vector2 force;
-		[NonSerialized] float torque;
 		[NonSerialized] bool sleeping;
 		[NonSerialized] Vector2? movePosition;
 		[NonSerialized] float? moveRotation;
@@ -31,12 +30,10 @@ namespace UnityEngine
 			sleeping = false;
 		}
 		public void AddRelativeForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.rotation * (Vector3)f, mode);
-		public void AddTorque(float t) { torque += t; }
 		public void MovePosition(Vector2 p) { movePosition = p; }
 		public void MoveRotation(float angle) { moveRotation = angle; }
 		public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0; }
 		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() => sleeping;
 
 		internal static void Step(float dt)
 		{
@@ -46,12 +43,11 @@ namespace UnityEngine
 		{
 			if (movePosition.HasValue) { position = movePosition.Value; movePosition = null; }
 			if (moveRotation.HasValue) { rotation = moveRotation.Value; moveRotation = null; }
-			if (isKinematic || sleeping) { force = Vector2.zero; torque = 0; if (isKinematic) Move(dt); return; }
+			if (isKinematic || sleeping) { force = Vector2.zero; if (isKinematic) Move(dt); return; }
 			velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
 			velocity *= 1f / (1f + drag * dt);
-			angularVelocity += torque / mass * Mathf.Rad2Deg * dt;
 			angularVelocity *= 1f / (1f + angularDrag * dt);
-			force = Vector2.zero; torque = 0;
+			force = Vector2.zero;
 			if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
 			if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
 			if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
@@ -88,22 +84,15 @@ namespace UnityEngine
 	public class Joint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public bool enableCollision;
 	}
+	public class HingeJoint2D : AnchoredJoint2D { }
+	public class SpringJoint2D : AnchoredJoint2D { }
 	public class AnchoredJoint2D : Joint2D
 	{
 		public Vector2 anchor, connectedAnchor;
 		public bool autoConfigureConnectedAnchor = true;
 	}
-	public struct JointMotor2D { public float motorSpeed, maxMotorTorque; }
-	public struct JointAngleLimits2D { public float min, max; }
-	public class HingeJoint2D : AnchoredJoint2D
-	{
-		public bool useMotor, useLimits;
-		public JointMotor2D motor;
-		public JointAngleLimits2D limits;
-	}
-	public class SpringJoint2D : AnchoredJoint2D { public float distance = 1, frequency = 1, dampingRatio; }
+
 
 	public struct ContactPoint2D
 	{
@@ -118,13 +107,10 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 		public ContactPoint2D[] contacts { get; }
-		public Vector2 relativeVelocity { get; }
 		internal Collision2D(Collider2D other, Collider2D own, GameObject otherObject, Vector2 point, Vector2 normal)
 		{
 			collider = other; otherCollider = own; gameObject = otherObject;
 			contacts = new[] { new ContactPoint2D { point = point, normal = normal.normalized, collider = other, otherCollider = own } };
-			Vector2 va = own?.attachedRigidbody?.velocity ?? Vector2.zero, vb = other?.attachedRigidbody?.velocity ?? Vector2.zero;
-			relativeVelocity = vb - va;
 		}
 	}
 
@@ -141,7 +127,6 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 		static readonly bool[,] ignored = new bool[32, 32];
 		public static bool GetIgnoreLayerCollision(int a, int b) => ignored[a, b];
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { ignored[a, b] = ignored[b, a] = ignore; }
 		/// <summary>The nearest collider in the mask under the point: circles by radius, boxes and polygons by their bounds.</summary>
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
 		{

@@ -21,15 +21,10 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 extents => size / 2;
 	}
-	public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
 	public class Material : Object
 	{
 		[NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Color color = Color.white;
-		public Shader shader;
-		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; foreach (var p in source.floats) floats[p.Key] = p.Value; }
 		public void SetFloat(string name, float value) => floats[name] = value;
 		public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
 	}
@@ -41,30 +36,18 @@ namespace UnityEngine
 		public string sortingLayerName = "Default";
 		[NonSerialized] Material mat;
 		public Material material { get => mat ??= new Material(); set => mat = value; }
-		public Material sharedMaterial { get => material; set => material = value; }
 	}
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class MeshRenderer : Renderer { }
 	public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
-	public class LineRenderer : Renderer
-	{
-		[NonSerialized] Vector3[] points = new Vector3[0];
-		public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-		public void SetPosition(int index, Vector3 p) => points[index] = p;
-		public Vector3 GetPosition(int index) => points[index];
-	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
-		public Color backgroundColor;
-		public float aspect => (float)Screen.width / Screen.height;
 		public static Camera main
 		{
 			get
@@ -93,27 +76,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class RuntimeAnimatorController : Object { }
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
-		public RuntimeAnimatorController runtimeAnimatorController;
-		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		/// <summary>The state that Play last asked for.</summary>
 		public string CurrentState { get; private set; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) => CurrentState = stateName;
-		public void SetTrigger(string name) => parameters[name] = true;
-		public void SetBool(string name, bool value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public void Rebind() { parameters.Clear(); CurrentState = null; }
-	}
-	public class Animation : Behaviour
-	{
-		public bool isPlaying { get; private set; }
-		public bool Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		public void Rebind() => CurrentState = null;
 	}
 
 	public class AudioClip : Object { public float length = 1; }
@@ -121,12 +90,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = clip != null;
 		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
-		public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
 	}
 
 	public class ParticleSystem : Component
@@ -136,7 +103,6 @@ namespace UnityEngine
 		public float startSpeed = 5, startSize = 1;
 		public void Play(bool withChildren = true) => isPlaying = true;
 		public void Stop(bool withChildren = true) => isPlaying = false;
-		public void Clear(bool withChildren = true) { }
 	}
 
 	public static class Gizmos

@@ -17,9 +17,7 @@ namespace UnityEngine
 		internal static float levelStart;
 		public static float deltaTime => Step * timeScale;
 		public static float fixedDeltaTime { get; set; } = Step;
-		public static float unscaledDeltaTime => Step;
 		public static float timeSinceLevelLoad => time - levelStart;
-		public static float realtimeSinceStartup => time;
 		internal static void Advance() { frameCount++; time += Step * timeScale; }
 		internal static void Reset() { frameCount = 0; time = 0; levelStart = 0; timeScale = 1; }
 	}
@@ -27,8 +25,7 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow }
@@ -45,7 +42,6 @@ namespace UnityEngine
 		public static void SetTouch(bool isDown, Vector2 position = default) { held = isDown; touchPos = position; }
 		public static void SetTilt(float x) { acceleration = new Vector3(x, 0, -1); }
 		public static void PressKey(KeyCode key) { pressed.Add(key); }
-		public static void ReleaseKey(KeyCode key) { keys.Remove(key); }
 		internal static void Reset() { held = wasHeld = false; keys.Clear(); pressed.Clear(); down.Clear(); acceleration = Vector3.zero; }
 		internal static void BeginFrame()
 		{
@@ -149,8 +145,7 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static int Vibrations { get; private set; }
-		public static void Vibrate() => Vibrations++;
+		public static void Vibrate() { }
 	}
 
 	/// <summary>
@@ -198,7 +193,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex => Engine.SceneIndex(name);
 	}
 	public static class SceneManager
 	{

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float alpha = 1;
 		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
 	}
-	public class Canvas : Behaviour { }
 
 	public static class RectTransformUtility
 	{
@@ -40,7 +39,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) => listeners.Add(call);
 		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
-		public int ListenerCount => listeners.Count;
 		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 	}
 	[Serializable]
@@ -59,7 +57,6 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -70,7 +67,8 @@ namespace UnityEngine.EventSystems
 		public Vector2 position, delta, pressPosition;
 		public PointerEventData(EventSystem eventSystem) { }
 	}
-	public class EventSystem : UIBehaviour { public static EventSystem current => Object.FindObjectOfType<EventSystem>(); }
+
+	public class EventSystem : UIBehaviour { }
 	public class UIBehaviour : MonoBehaviour { }
 }
 
@@ -87,24 +85,18 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public Sprite sprite, overrideSprite;
+		public Sprite sprite;
 		public Type type;
 		public float fillAmount = 1;
-		public bool preserveAspect;
 	}
-	public class RawImage : MaskableGraphic { public Texture texture; }
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 		public TextAnchor alignment;
-		public bool resizeTextForBestFit;
 	}
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 	}
 	public class Button : Selectable
 	{
@@ -129,22 +121,16 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public string text = "";
-		public int characterLimit;
 	}
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public bool horizontal = true, vertical = true, inertia = true;
+		public bool horizontal = true, vertical = true;
 		public Vector2 velocity;
 		public Vector2 normalizedPosition;
-		public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
 		public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
-		public void StopMovement() => velocity = Vector2.zero;
 	}
-	public class LayoutElement : UIBehaviour { public float preferredWidth = -1, preferredHeight = -1, minWidth = -1, minHeight = -1; public bool ignoreLayout; }
-	public class LayoutGroup : UIBehaviour { public float spacing; }
-	public class VerticalLayoutGroup : LayoutGroup { }
-	public class HorizontalLayoutGroup : LayoutGroup { }
+	public class LayoutElement : UIBehaviour { public float preferredWidth = -1; }
+	public class VerticalLayoutGroup : UIBehaviour { }
 	public class ContentSizeFitter : UIBehaviour { }
-	public class Mask : UIBehaviour { }
 }
