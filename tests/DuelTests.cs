@@ -35,6 +35,7 @@ public class DuelTests : GameTest
 
 		Engine.Contact(drone.hookScript.gameObject, Child(crate, "hookPoint"), "enter");
 		Assert.True(drone.hookScript.isCrateHookedUp);
+		Assert.Single(level.spawningCrates);
 		Seconds(0.5f);
 		Engine.Contact(Child(crate, "crateBottom_my"), level.levelCrateZones[0].gameObject, "enter");
 
@@ -131,5 +132,18 @@ public class DuelTests : GameTest
 		Assert.Equal(new Vector2(6, -1), path[path.Length - 1]);
 		Seconds(2);
 		Assert.True(body.position.x > -6, body.position.ToString());
+	}
+
+	[Fact]
+	public void ADroneAtZeroExplodesAndRespawnsWithItsHealth()
+	{
+		var level = StartAIDuel("crash");
+		var ai = level.opponentDrone;
+		int full = ai.initialHealth;
+		ai.TakeDamage(ai.health);
+		Until(() => !ai.gameObject.activeSelf);
+		Until(() => ai.gameObject.activeSelf);
+		Assert.Equal(full, ai.health);
+		Assert.True(ai.areGameRulesApplied);
 	}
 }

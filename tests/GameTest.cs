@@ -105,6 +105,7 @@ public abstract class GameTest : EngineTest
 		var menu = Register(NewName(prefix));
 		menu.ShowMultiPlayerWindow();
 		Until(() => LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied, 40);
+		Engine.Frame();
 		return LevelManagerScript.instance;
 	}
 
