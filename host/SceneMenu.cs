@@ -114,6 +114,7 @@ public static partial class Scenes
 		box.gameObject.AddComponent<VerticalLayoutGroup>();
 		box.gameObject.AddComponent<ContentSizeFitter>();
 		menu.dailyScrollerOptimization = box.gameObject.AddComponent<ScrollerOptimization>();
+		menu.dailyScrollerOptimization.scrollViewRect = (RectTransform)daily;
 		menu.dailyRanklistPrizes = Enumerable.Range(0, 3).Select(i => Txt("prize_" + i, menu.dailyLeaderBoardWindow)).ToArray();
 
 		// Maps: four arenas with progress bars under a text, thresholds beside a marker.
