@@ -212,6 +212,7 @@ public static partial class Scenes
 			item.btnBattle = Kit.Add<Button>("btnBattle", item.transform);
 			item.btnBattle.gameObject.AddComponent<Image>();
 			item.txtBattleButton = Txt("txtBattleButton", item.btnBattle.transform);
+			item.btnBattle.onClick.AddListener(item.OnBattleClicked);
 			return item;
 		}).ToArray();
 
