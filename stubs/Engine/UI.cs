@@ -18,10 +18,10 @@ namespace UnityEngine
 	public static class RectTransformUtility
 	{
 		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
-		/// <summary>UI positions are screen positions here: the rect around the transform's position.</summary>
+		/// <summary>Whether the screen point, taken back to the world through the camera (if any), lies in the rect.</summary>
 		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
 		{
-			Vector2 local = rect.InverseTransformPoint(screenPoint);
+			Vector2 local = rect.InverseTransformPoint(cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint));
 			return rect.rect.Contains(local);
 		}
 	}
