@@ -33,7 +33,6 @@ public static class Kit
 		}).ToArray();
 	}
 
-	static T Existing<T>() where T : Component => made.Where(g => g).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 	static Component Existing(Type type) => made.Where(g => g).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 
 	/// <summary>
@@ -59,6 +58,19 @@ public static class Kit
 				f.SetValue(c, existing);
 			}
 		}
+	}
+
+	/// <summary>Wires every component of the game's own under root (see Wire).</summary>
+	public static void WireAll(Transform root, params string[] leaveUnset)
+	{
+		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
+			Wire(item, leaveUnset);
+	}
+
+	/// <summary>Sets the named GameObject fields of owner to new objects under parent that start hidden.</summary>
+	public static void Hidden(Component owner, Transform parent, params string[] fields)
+	{
+		foreach (var name in fields) owner.GetType().GetField(name).SetValue(owner, Obj(name, parent, false));
 	}
 
 	static IEnumerable<FieldInfo> Fields(Type type)

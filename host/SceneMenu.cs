@@ -237,26 +237,16 @@ public static partial class Scenes
 
 		var purchaser = Kit.Add<Purchaser>("Purchaser", root);
 		purchaser.menuScript = menu;
-		Kit.Wire(menu);
-		Kit.Wire(purchaser);
-		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
-			Kit.Wire(item);
+		Kit.WireAll(root);
 		Kit.Buttons(root);
 		// Popups and dialogs start hidden; the sliders call the menu as the scene binds them.
-		foreach (var hidden in new[] { "noAddScreen", "sellDroneDialog", "versionMissmatchDialog", "serverMaintenanceScreen", "dailyRewardLeaderboardWonWindow",
+		Kit.Hidden(menu, root, "noAddScreen", "sellDroneDialog", "versionMissmatchDialog", "serverMaintenanceScreen", "dailyRewardLeaderboardWonWindow",
 			"newMapRewardWindow", "customizationScreen", "friendsHintScreen", "multiplayerHand", "tutorialPowerUpHandOne", "tutorialPowerUpHandTwo",
-			"tutorialPowerUpHandThree", "menuNamesHints", "tutorialPopups", "chooseServer", "unclaimedAchievement", "newMapUnlockedNotification" })
-		{
-			var field = typeof(MenuSceneScript).GetField(hidden);
-			var go = (GameObject)field.GetValue(menu) ?? Kit.Obj(hidden, root);
-			go.SetActive(false);
-			field.SetValue(menu, go);
-		}
+			"tutorialPowerUpHandThree", "menuNamesHints", "tutorialPopups", "chooseServer", "unclaimedAchievement", "newMapUnlockedNotification");
 		menu.soundsSlider = Kit.Add<Slider>("soundsSlider", menu.settingsWindow);
 		menu.soundsSlider.onValueChanged.AddListener(menu.OnVolumeSliderChange);
 		menu.musicSlider = Kit.Add<Slider>("musicSlider", menu.settingsWindow);
 		menu.musicSlider.onValueChanged.AddListener(menu.OnMusicSliderChange);
-		Kit.Wire(profile);
 	}
 
 	/// <summary>A leaderboard scroll view: its first child holds the rows, each with an online mark.</summary>

@@ -224,8 +224,7 @@ public static partial class Scenes
 		level.txtResolution = Txt("txtResolution", level.GameOveMenu.transform);
 		level.txtGameOverMenuButton = Txt("txtGameOverMenuButton", level.GameOveMenu.transform);
 		level.imgStatusIcon = Img("imgStatusIcon", level.GameOveMenu.transform);
-		foreach (var hidden in new[] { "pauseMenu", "confetti", "transperantBackround", "freeToolboxOfferWindow", "noVideoAvailable" })
-			typeof(LevelManagerScript).GetField(hidden).SetValue(level, Kit.Obj(hidden, root, false));
+		Kit.Hidden(level, root, "pauseMenu", "confetti", "transperantBackround", "freeToolboxOfferWindow", "noVideoAvailable");
 
 
 		powerUps.cameraScript = camera;
@@ -260,8 +259,7 @@ public static partial class Scenes
 
 		if (stage >= 0) Tutorial(tutorial, stage, level, root);
 		// Which drone is the player's is decided by the duel's rules.
-		foreach (var item in root.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.GetType().Assembly == typeof(MenuSceneScript).Assembly))
-			Kit.Wire(item, "myDrone", "opponentDrone", stage == 0 ? "aiNav" : "");
+		Kit.WireAll(root, "myDrone", "opponentDrone", stage == 0 ? "aiNav" : "");
 	};
 
 	/// <summary>The tutorial's script: its landing circle and side zone (its two triggers), hints and end screen.</summary>
@@ -279,8 +277,7 @@ public static partial class Scenes
 		foreach (var battery in level.levelCollectables) battery.transform.SetParent(tutorial.batteries.transform);
 		tutorial.crate = level.levelCratesParent.gameObject;
 		tutorial.crateZone = level.levelCrateZones[0].gameObject;
-		foreach (var hidden in new[] { "tapAndHold", "arrowUp", "circleLandmark", "sprAccelerometer", "sideArrow", "zoomIcon", "bigArrow", "bubble_0", "bubble_1", "bubble_2", "rocketHint", "endScreen", "loadingScreen" })
-			typeof(TutorialScript).GetField(hidden).SetValue(tutorial, Kit.Obj(hidden, tutorial.transform, false));
+		Kit.Hidden(tutorial, tutorial.transform, "tapAndHold", "arrowUp", "circleLandmark", "sprAccelerometer", "sideArrow", "zoomIcon", "bigArrow", "bubble_0", "bubble_1", "bubble_2", "rocketHint", "endScreen", "loadingScreen");
 		tutorial.txtBatteries = Txt("txtBatteries", tutorial.endScreen.transform).gameObject.AddComponent<RollingNumberEffect>();
 		tutorial.txtCrates = Txt("txtCrates", tutorial.endScreen.transform).gameObject.AddComponent<RollingNumberEffect>();
 		var collectables = Kit.Add<TutorialCollectables>("TutorialCollectables", root);
