@@ -11,9 +11,6 @@ public static class UI_Helper {
 
 	public static void MakeGrayScale(GameObject target, bool children = false){
 		foreach(Graphic graphic in Graphics(target, children)){
-			if(!originalColors.TryGetValue(graphic, out object _)){
-				originalColors.Add(graphic, graphic.color);
-			}
 			Color color = (Color)originalColors.GetValue(graphic, g => g.color);
 			float gray = color.grayscale;
 			graphic.color = new Color(gray, gray, gray, color.a);

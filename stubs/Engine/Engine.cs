@@ -225,18 +225,17 @@ namespace UnityEngine
 		}
 
 		// ---- copies ----
-		internal static Object Clone(Object original, Transform parent, bool deferWake = false)
+		/// <summary>Copies the object of original with its children; inside a build the copies wake with the build.</summary>
+		internal static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion rotation = default)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			var outer = deferred;
-			deferred = new List<GameObject>();
 			GameObject copy = CopyTree(src, map);
-			deferred = outer;
 			copy.name = src.name + "(Clone)";
 			if (parent != null) copy.transform.SetParent(parent, false);
+			if (position.HasValue) { copy.transform.position = position.Value; copy.transform.rotation = rotation; }
 			foreach (var pair in map.ToList()) if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
-			if (!deferWake) { if (outer != null) outer.AddRange(map.Values.OfType<GameObject>()); else Wake(copy); }
+			if (deferred == null) Wake(copy);
 			return original is GameObject ? copy : map[original];
 		}
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)

@@ -36,14 +36,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = (T)Engine.Clone(original, null, true);
-			Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-			t.position = position; t.rotation = rotation;
-			Engine.Wake(t.gameObject);
-			return copy;
-		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
 
 		public static void Destroy(Object obj, float t = 0) { if (obj) Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
