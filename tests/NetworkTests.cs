@@ -82,8 +82,6 @@ public class NetworkTests : GameTest
 	[Fact]
 	public void AnotherProtocolVersionIsRefused()
 	{
-		var (_, _, close) = Pair();
-		close();
 		using var socket = new TcpClient();
 		socket.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
 		Write(socket.GetStream(), NetworkCommand.Connect, new ConnectData { name = "old", id = 1, version = (ushort)(SerializationUtillity.version + 1) });
@@ -101,32 +99,5 @@ public class NetworkTests : GameTest
 		Assert.Equal(260u, PlayerData.OpponentRank);
 		Assert.Equal("Falcon", menu.txtMultiplayerOpponentName.text);
 		Assert.True(CommunicationScript.instance.isLoadingSceneToPlayWithAI);
-	}
-
-	[Fact]
-	public void TwoSearchingPlayersArePairedGetGameRulesAndHearEachOther()
-	{
-		var menu = Register(NewName("pvp"));
-		var me = Server.Players.ByName(PlayerData.MyName);
-		using var other = new OtherDevice(9000, "rival");
-		Write(other.stream, NetworkCommand.SetLookingForOpponent, null);
-		Write(other.stream, NetworkCommand.FindMatch, new DuelData { opponentName = "rival", isAI = false });
-		other.Expect(NetworkCommand.FindMatch);
-
-		menu.ShowMultiPlayerWindow();
-		var start = (DuelData)other.Expect(NetworkCommand.StartDuel).data;
-		Assert.Equal(me.Id, start.opponentId);
-		Until(() => PlayerData.OpponentName == "rival");
-
-		Write(other.stream, NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { 9, 2 } } });
-		CommunicationScript.instance.SendMessage(NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { 2, 1 } } });
-		var rules = (GameRules)other.Expect(NetworkCommand.GameRules).data;
-		Assert.Equal(new Dictionary<byte, byte> { { 2, 1 } }, rules.opponentActivatedPowerUps);
-		Assert.Equal(3, rules.removedPowerUps.Length);
-
-		CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.CrateAttached, crateId = 4 });
-		var relayed = (DuelUpdate)other.Expect(NetworkCommand.DuelUpdate).data;
-		Assert.Equal(DuelUpdateContext.CrateAttached, relayed.context);
-		Assert.Equal(4, relayed.crateId);
 	}
 }

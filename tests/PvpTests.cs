@@ -18,6 +18,7 @@ public class PvpTests : GameTest
 		Write(other.stream, NetworkCommand.ReadyToPlay, new ReadyToPlayData { myActivatedPowerUps = new Dictionary<byte, byte> { { (byte)PowerUpType.Rocket, 1 } } });
 		var rules = (GameRules)other.Expect(NetworkCommand.GameRules).data;
 		Assert.True(rules.isLeader);
+		Assert.Equal(3, rules.removedPowerUps.Length);
 		Until(() => LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied);
 		return LevelManagerScript.instance;
 	}
