@@ -1,4 +1,4 @@
-// The player's acts as typed commands (see README): buttons by the public method they name,
+// The player's acts as typed commands (see README): buttons by the public method they name, taps,
 // typing into and reading widgets, touch, tilt, keys, physics contacts, the app's pauses.
 using System;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public class Commands
@@ -33,7 +34,8 @@ public class Commands
 			case "call": CallMethod(w[1], w.Skip(2).ToArray()); break;
 			case "set": Set(w[1], string.Join(" ", w.Skip(2))); break;
 			case "get": Console.WriteLine(w[1] + " = " + Format(Resolve(w[1], out _, out _))); break;
-			case "touch": Input.SetTouch(w[1] == "down", new Vector2(Screen.width / 2f, Screen.height / 2f)); break;
+			case "tap": Tap(Named(w[1])); break;
+			case "touch": Input.SetTouch(w[1] == "down", w.Length > 2 ? OnScreen(Named(w[2])) : new Vector2(Screen.width / 2f, Screen.height / 2f)); break;
 			case "tilt": Input.SetTilt(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
 			case "contact": Engine.Contact(Named(w[1]), Named(w[2]), w[3]); break;
@@ -54,7 +56,7 @@ public class Commands
 
 	/// <summary>An object by name or path ("Level/crates/crate_1"), or by Type.path to a component ("LevelManagerScript.myDrone").</summary>
 	static GameObject Named(string name) =>
-		(name.Contains('.') ? (Resolve(name, out _, out _) as Component)?.gameObject : GameObject.Find(name)) ?? throw new ArgumentException("no active object " + name);
+		(name.Contains('.') ? Resolve(name, out _, out _) switch { Component c => c.gameObject, GameObject g => g, _ => null } : GameObject.Find(name)) ?? throw new ArgumentException("no active object " + name);
 
 	static Type FindType(string name) =>
 		new[] { typeof(MenuSceneScript).Assembly, typeof(GameObject).Assembly }.Select(a => a.GetType(name) ?? a.GetType("UnityEngine.UI." + name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)
@@ -85,34 +87,53 @@ public class Commands
 		return value;
 	}
 
+	/// <summary>Types into an InputField or moves a Slider (its change event runs); nothing else takes a value.</summary>
 	static void Set(string path, string text)
 	{
 		Resolve(path, out object owner, out MemberInfo member);
-		if (member is FieldInfo f) f.SetValue(owner, Convert(text, f.FieldType));
-		else ((PropertyInfo)member).SetValue(owner, Convert(text, ((PropertyInfo)member).PropertyType));
+		if (owner is InputField field && member.Name == "text") field.text = text;
+		else if (owner is Slider slider && member.Name == "value") slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+		else throw new ArgumentException("a player types only into an InputField's text or moves a Slider's value");
 	}
 
+	static readonly Type[] ButtonArguments = { typeof(string), typeof(int), typeof(float), typeof(bool) };
+
+	/// <summary>What a button's click can be bound to: a public instance method of an active component, with no argument or one string, int, float or bool.</summary>
 	static void CallMethod(string path, string[] args)
 	{
 		int dot = path.LastIndexOf('.');
 		object target = dot > path.IndexOf('.') ? Resolve(path.Substring(0, dot), out _, out _) : Target(FindType(path.Substring(0, dot)));
-		Type type = target?.GetType() ?? FindType(path.Substring(0, dot));
-		string name = path.Substring(dot + 1);
-		var method = type.GetMethods(All).FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
-			?? throw new ArgumentException("no method " + path + " taking " + args.Length + " arguments");
-		var parameters = method.GetParameters();
-		var values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-		object result = method.Invoke(method.IsStatic ? null : target, values);
-		if (result is System.Collections.IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+		if (!(target is Component component) || !component.gameObject.activeInHierarchy) throw new ArgumentException("no active component at " + path.Substring(0, dot));
+		var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == path.Substring(dot + 1)
+			&& m.ReturnType == typeof(void) && m.GetParameters().Length == args.Length && m.GetParameters().All(p => ButtonArguments.Contains(p.ParameterType)))
+			?? throw new ArgumentException("no button can call " + path + " with " + args.Length + " argument(s)");
+		method.Invoke(target, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
 	}
 
-	static object Convert(string text, Type type)
+	/// <summary>Where the object is on the screen, through the main camera.</summary>
+	static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
+
+	/// <summary>A finger goes down on the object and up again, sent as the event system does to the nearest object up its tree with a handler.</summary>
+	static void Tap(GameObject go)
 	{
-		if (type == typeof(string)) return text;
-		if (type.IsEnum) return Enum.Parse(type, text, true);
-		if (type == typeof(bool)) return bool.Parse(text);
-		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		var data = new PointerEventData(null) { position = OnScreen(go) };
+		data.pressPosition = data.position;
+		foreach (var h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
+		foreach (var h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(data);
 	}
+
+	static IEnumerable<T> Handlers<T>(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			var handlers = t.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).OfType<T>().ToList();
+			if (handlers.Count > 0) return handlers;
+		}
+		throw new ArgumentException("nothing to tap at " + go.name);
+	}
+
+	static object Convert(string text, Type type) =>
+		type == typeof(bool) ? bool.Parse(text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 
 	static string Format(object value) =>
 		value is UnityEngine.Object o && !o ? "null" : value is System.Collections.IEnumerable e && !(value is string) ? "[" + string.Join(", ", e.Cast<object>()) + "]" : value?.ToString() ?? "null";

@@ -33,11 +33,17 @@ public static class Kit
 		}).ToArray();
 	}
 
-	static Component Existing(Type type) => made.Where(g => g).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+	/// <summary>The scene's component of that type when it holds just one (a manager, a window script).</summary>
+	static Component Existing(Type type)
+	{
+		var all = made.Where(g => g).Select(g => g.GetComponent(type)).Where(c => c != null).Take(2).ToList();
+		return all.Count == 1 ? all[0] : null;
+	}
 
 	/// <summary>
-	/// Points each unset field of the game's own component types at the scene's component of that
-	/// type, or else at a new child holding one (wired the same way), as a scene's author would.
+	/// Points each unset field of the game's own component types at the scene's one component of
+	/// that type, or else at a new child of its own holding one (wired the same way), as a scene's
+	/// author would.
 	/// </summary>
 	public static void Wire(Component component, params string[] leaveUnset)
 	{

@@ -65,6 +65,7 @@ public static partial class Scenes
 		UI("ipad", splashImages); UI("phone", splashImages);
 		menu.splashScreen = splash.gameObject;
 		menu.fadeScript = Kit.Add<FadeOutScript>("fade", root, false);
+		menu.fadeScript.time = 1;
 		menu.fadeScript.gameObject.AddComponent<Image>();
 		menu.fadeScript.gameObject.AddComponent<CanvasGroup>();
 		menu.mapEnvironmentParent = UI("environments", root);
@@ -237,12 +238,25 @@ public static partial class Scenes
 
 		var purchaser = Kit.Add<Purchaser>("Purchaser", root);
 		purchaser.menuScript = menu;
-		Kit.WireAll(root);
-		Kit.Buttons(root);
 		// Popups and dialogs start hidden; the sliders call the menu as the scene binds them.
 		Kit.Hidden(menu, root, "noAddScreen", "sellDroneDialog", "versionMissmatchDialog", "serverMaintenanceScreen", "dailyRewardLeaderboardWonWindow",
 			"newMapRewardWindow", "customizationScreen", "friendsHintScreen", "multiplayerHand", "tutorialPowerUpHandOne", "tutorialPowerUpHandTwo",
 			"tutorialPowerUpHandThree", "menuNamesHints", "tutorialPopups", "chooseServer", "unclaimedAchievement", "newMapUnlockedNotification");
+		// The reward windows' amounts, the custom power-up's confirm button and the garage's tabs (stats, wings, bases, upgrades).
+		menu.rlnDailyRewardLeaderboard = Txt("rlnDailyRewardLeaderboard", menu.dailyRewardLeaderboardWonWindow.transform).gameObject.AddComponent<RollingNumberEffect>();
+		menu.rlnNewMapRewardRollingText = Txt("rlnNewMapRewardRollingText", menu.newMapRewardWindow.transform).gameObject.AddComponent<RollingNumberEffect>();
+		menu.btnSelectCustomPowerUp = Img("btnSelectCustomPowerUp", menu.customPowerUpsWindow).gameObject.AddComponent<ButtonStateManager>();
+		var tabs = Enumerable.Range(0, 4).Select(i =>
+		{
+			var tab = Img("tab_" + i, garage).gameObject.AddComponent<ButtonStateManager>();
+			tab.OnClickDown = new UnityEngine.Events.UnityEvent();
+			tab.OnClickDown.AddListener(() => menu.OnDroneGarageChangeTab(i));
+			return tab;
+		}).ToArray();
+		menu.btnDroneGarageStatsTab = tabs[0];
+		menu.wingsTabButton = tabs[1];
+		Kit.WireAll(root);
+		Kit.Buttons(root);
 		menu.soundsSlider = Kit.Add<Slider>("soundsSlider", menu.settingsWindow);
 		menu.soundsSlider.onValueChanged.AddListener(menu.OnVolumeSliderChange);
 		menu.musicSlider = Kit.Add<Slider>("musicSlider", menu.settingsWindow);

@@ -116,6 +116,9 @@ public static partial class Scenes
 			typeof(PlayerHUDScript).GetField(field).SetValue(hud, Txt(field, hud.transform).gameObject.AddComponent<RollingNumberEffect>());
 		hud.txtEndGamePoints = hud.rlnEndGamePoints.GetComponent<Text>();
 		hud.txtEndGameDeliveredCrates = hud.rlnEndGameDeliveredCrates.GetComponent<Text>();
+		// The health bar: its panel, the bar's image, and the glow (child 0) that a Health power-up lights.
+		drone.imgHUDHealth = Img("imgHUDHealth", UI("health_" + slot, hud.transform)).transform;
+		Img("glow", drone.imgHUDHealth).gameObject.SetActive(false);
 		drone.txtName = Txt("txtName_" + slot, hud.transform);
 		drone.txtDeliveredCrates = Txt("txtDeliveredCrates_" + slot, hud.transform);
 		drone.txtPoints = Txt("txtPoints_" + slot, hud.transform);
@@ -160,6 +163,7 @@ public static partial class Scenes
 		var loadingImages = Kit.Obj("images", level.loadingScreen.transform).transform;
 		Kit.Obj("ipad", loadingImages); Kit.Obj("phone", loadingImages);
 		level.fadeOutScript = Kit.Add<FadeOutScript>("fade", root, false);
+		level.fadeOutScript.time = 1;
 		level.fadeOutScript.gameObject.AddComponent<Image>();
 		level.fadeOutScript.gameObject.AddComponent<CanvasGroup>();
 		level.damagePoolParent = Kit.Obj("damagePool", root).transform;
@@ -199,7 +203,8 @@ public static partial class Scenes
 			return box;
 		}
 		level.levelPowerUpsParent = Kit.Obj("powerUps", root).transform;
-		for (int i = 0; i < PowerUps; i++) PowerUpBox("PowerUp_" + i, level.levelPowerUpsParent, new Vector2(-6 + 2.4f * i, -1));
+		// The scripted duel hands out its lessons through one box, respawned by the tutorial.
+		for (int i = 0; i < (stage == 1 ? 1 : PowerUps); i++) PowerUpBox("PowerUp_" + i, level.levelPowerUpsParent, new Vector2(-6 + 2.4f * i, -1));
 		level.powerUpPrefab = Prefab(PowerUpBox("powerUpPrefab", root, Vector2.zero));
 		level.respawnPowerUpPrefab = Prefab(Kit.Obj("respawnPowerUp", root));
 		level.respawnPowerUpPrefab.AddComponent<MeshRenderer>();
@@ -228,6 +233,9 @@ public static partial class Scenes
 
 
 		powerUps.cameraScript = camera;
+		// The locks and the reversed-controls mark show only while they follow a target.
+		foreach (var mark in new[] { "rocketLock", "machineGunLock", "reverseControlIcon" })
+			typeof(PowerUpsManager).GetField(mark).SetValue(powerUps, Kit.Obj(mark, root, false).transform);
 		ButtonStateManager[] Buttons(string side, out Image[] images)
 		{
 			images = new Image[2];
@@ -253,9 +261,12 @@ public static partial class Scenes
 			Collider<CircleCollider2D>(bullet, false, "Bullet");
 		}
 		powerUps.forceFields = Enumerable.Range(0, 2).Select(i => { var f = Kit.Obj("ForceField", root, false); Kit.Obj("visual", f.transform); Collider<CircleCollider2D>(f, true, "ForceField"); return f; }).ToArray();
-		powerUps.tntPrefab = Prefab(Kit.Obj("tntPrefab", root));
+		// A TNT: its sprite, the countdown (child 0) and the explosion (child 1).
+		powerUps.tntPrefab = Prefab(Sprite("tntPrefab", root, Vector2.zero));
+		Kit.Add<TextMesh>("countdown", powerUps.tntPrefab.transform);
+		Kit.Obj("explosion", powerUps.tntPrefab.transform, false);
 		foreach (var f in typeof(PowerUpsManager).GetFields().Where(f => f.FieldType == typeof(ParticleSystem[])))
-			f.SetValue(powerUps, Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>(f.Name + "_" + i, root)).ToArray());
+			f.SetValue(powerUps, Enumerable.Range(0, 2).Select(i => Kit.Add<ParticleSystem>(f.Name + "_" + i, root, false)).ToArray());
 
 		if (stage >= 0) Tutorial(tutorial, stage, level, root);
 		// Which drone is the player's is decided by the duel's rules.

@@ -91,7 +91,8 @@ public class Achievement
 /// <summary>
 /// Ids of the achievements that PlayerData.InitAchievements creates, for IncrementAchievement.
 /// </summary>
-public static class Achievements {
+public static class Achievements
+{
 	public const int win_battles = 0;
 	public const int battles = 6;
 }

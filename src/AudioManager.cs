@@ -83,7 +83,7 @@ public class AudioManager : MonoBehaviour
         backgroundSource.loop = true;
         backgroundSource.volume = PlayerData.MusicVolume;
     }
-    public void StartSound(Sounds sound, float pitch)
+    public void StartSound(Sounds sound, float pitch, float volumeScale = 1)
     {
         if (!isInitialized)
         {
@@ -99,7 +99,7 @@ public class AudioManager : MonoBehaviour
         freeAudioSource.Play();
         freeAudioSource.loop = false;
         freeAudioSource.pitch = pitch;
-        freeAudioSource.volume = PlayerData.SoundsVolume;
+        freeAudioSource.volume = PlayerData.SoundsVolume * volumeScale;
     }
 
     /// <summary>
@@ -175,14 +175,14 @@ public class AudioManager : MonoBehaviour
         instance.StartMusic(music);
     }
 
-    public static void PlaySound(Sounds sound, float pitch = 1)
+    public static void PlaySound(Sounds sound, float pitch = 1, float volumeScale = 1)
     {
         if (instance == null)
         {
             Debug.Log("sounds instance == null");
             return;
         }
-        instance.StartSound(sound, pitch);
+        instance.StartSound(sound, pitch, volumeScale);
     }
 }
 

@@ -1993,7 +1993,7 @@ public class ControlScript : MonoBehaviour
 		this.respawnParticle.gameObject.SetActive(true);
 		this.respawnParticle.Stop();
 		this.respawnParticle.Play();
-		AudioManager.PlaySound(Sounds.Spawn, pitch: 0.35f);
+		AudioManager.PlaySound(Sounds.Spawn, volumeScale: 0.35f);
 	}
 
 	public void StartSelfCamouflageEffect()

@@ -74,6 +74,7 @@ public class DronePart
 	}
 }
 
-public enum DronePartType {
+public enum DronePartType
+{
 	None, Core, Body, Base
 }

@@ -810,6 +810,7 @@ public class MenuSceneScript : MonoBehaviour
         }
         PopulateMapsBars();
         ShowMainWindow();
+        PopulateHeader();
     }
 
     void ConnectTCPCallback()
@@ -1382,7 +1383,7 @@ public class MenuSceneScript : MonoBehaviour
             {
                 dailyLeaderBoardItems[i].gameObject.SetActive(false);
             }
-            StartCoroutine(WaitAndDisable(dailyScrollerOptimization, i));
+            StartCoroutine(WaitAndDisable(dailyScrollerOptimization, gameIDs.Count));
         }
 
         CommunicationScript.instance.SendMessage(NetworkCommand.FacebookOnlineCheck, new FacebookIdsInfo()
@@ -4026,7 +4027,7 @@ public class MenuSceneScript : MonoBehaviour
 
     public void PopulateSettingsWindow()
     {
-        if (PlayerData.FacebookID == "0")
+        if (!PlayerData.IsFacebookEnabled)
         {
             txtSettingsFacebookButton.text = "Disabled";
             UI_Helper.MakeGrayScale(txtSettingsFacebookButton.transform.parent.gameObject);

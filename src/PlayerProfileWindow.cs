@@ -112,15 +112,6 @@ public class PlayerProfileWindow : MonoBehaviour
         txtOverallFights.text = (wins + losses).ToString();
         txtHighestRank.text = highestRank.ToString();
 
-        // Stats and power-ups come from the base drone at selectedDroneIndex, before any AI
-        // substitution below.
-        Drone selectedDrone = DroneData.allDrones[selectedDroneIndex];
-        txtDroneName.text = selectedDrone.name;
-        imgHealthBar.fillAmount = selectedDrone.healthBarValue;
-        imgPowerBar.fillAmount = selectedDrone.PowerBarValue;
-        imgSpeedBar.fillAmount = selectedDrone.SpeedBarValue;
-        imgMassBar.fillAmount = selectedDrone.massBarValue;
-
         if (isAI)
         {
             // Each AI name keeps one random drone (index, body, base) for the session so repeat
@@ -136,6 +127,14 @@ public class PlayerProfileWindow : MonoBehaviour
             droneBodyIndex = PlayerData.cachedAIs[playerName][1];
             droneBaseIndex = PlayerData.cachedAIs[playerName][2];
         }
+
+        // Stats and power-ups come from the drone shown, after any AI substitution above.
+        Drone selectedDrone = DroneData.allDrones[selectedDroneIndex];
+        txtDroneName.text = selectedDrone.name;
+        imgHealthBar.fillAmount = selectedDrone.healthBarValue;
+        imgPowerBar.fillAmount = selectedDrone.PowerBarValue;
+        imgSpeedBar.fillAmount = selectedDrone.SpeedBarValue;
+        imgMassBar.fillAmount = selectedDrone.massBarValue;
 
         menuScript.PopulateSingleDroneImages(selectedDroneIndex, droneBodyIndex, droneBaseIndex, droneParent);
 

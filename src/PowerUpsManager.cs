@@ -1133,6 +1133,12 @@ public class PowerUpsManager : MonoBehaviour {
 		stunPowerUp.UpdateProgressImage();
 		stunPowerUp.isActive = stunPowerUp.currentValue > 0;
 
+		//Send message to opponent
+		if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Opponent) {
+			CommunicationScript.instance.SendMessage( NetworkCommand.DuelUpdate, 
+				new DuelUpdate { context = DuelUpdateContext.UsePowerUp, powerUpType = (byte)PowerUpType.Stun } );
+		}
+
 		if (!stunPowerUp.isActive) {
 			DeactivateMyPowerUp(stunPowerUp);
 		}else{
@@ -1145,12 +1151,6 @@ public class PowerUpsManager : MonoBehaviour {
 		}
 		
 		opponentDrone.Stun();
-
-		//Send message to opponent
-		if (LevelManagerScript.instance.opponentDrone.playerType == PlayerType.Opponent) {
-			CommunicationScript.instance.SendMessage( NetworkCommand.DuelUpdate, 
-				new DuelUpdate { context = DuelUpdateContext.UsePowerUp, powerUpType = (byte)PowerUpType.Stun } );
-		}
 	}
 
 	//Stun my drone

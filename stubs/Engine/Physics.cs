@@ -41,9 +41,11 @@ namespace UnityEngine
 		}
 		void Integrate(float dt)
 		{
-			if (movePosition.HasValue) { position = movePosition.Value; movePosition = null; }
+			// A body moved by MovePosition goes there, unaccelerated in that step.
+			bool moved = movePosition.HasValue;
+			if (moved) { position = movePosition.Value; movePosition = null; }
 			if (moveRotation.HasValue) { rotation = moveRotation.Value; moveRotation = null; }
-			if (isKinematic || sleeping) { force = Vector2.zero; if (isKinematic) Move(dt); return; }
+			if (isKinematic || sleeping || moved) { force = Vector2.zero; if (isKinematic && !moved) Move(dt); return; }
 			velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
 			velocity *= 1f / (1f + drag * dt);
 			angularVelocity *= 1f / (1f + angularDrag * dt);

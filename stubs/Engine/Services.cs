@@ -133,7 +133,7 @@ namespace UnityEngine
 		public static int targetFrameRate = 60;
 		public static bool isEditor => false;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static string bundleIdentifier = "com.gamestudio.dronewars";
+		public static string bundleIdentifier = "com.example.game";
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 	}
 
