@@ -113,6 +113,7 @@ public class AI_Navigation : MonoBehaviour
     float lastHitTimeStamp;
     float lowVelocityTimer;
     bool isFollowPathStarted;
+    Coroutine followPathRoutine;
 
     float remainingDistance
     {
@@ -462,7 +463,7 @@ public class AI_Navigation : MonoBehaviour
             isFollowPathStarted = true;
             if (gameObject.activeSelf)
             {
-                StartCoroutine(FollowPath());
+                followPathRoutine = StartCoroutine(FollowPath());
             }
         }
     }
@@ -911,9 +912,7 @@ public class AI_Navigation : MonoBehaviour
         {
             if (currentBatteryId != -1 && LevelManagerScript.instance.collectedBatteries[currentBatteryId])
             {
-                // Clears the crate id, not the battery id; ChooseDestinaton later resets all three
-                // ids.
-                currentCrateId = -1;
+                currentBatteryId = -1;
                 Reroute();
             }
         }
@@ -1101,9 +1100,8 @@ public class AI_Navigation : MonoBehaviour
     public void JustTeleported()
     {
         StopHoverDrone();
-        // StopCoroutine with a fresh enumerator does not stop the running FollowPath, so the old
-        // loop continues on the new path.
-        StopCoroutine(FollowPath());
+        // The running FollowPath stops; the new path starts its own.
+        StopCoroutine(followPathRoutine);
         isFollowPathStarted = false;
         if (controlScript.hasCrateAttached)
         {

@@ -2062,5 +2062,5 @@ public class ControlScript : MonoBehaviour
 
 public enum PlayerType
 {
-	SinglePlayer, Multiplayer, Opponent, AI, Tutorial, Player
+	SinglePlayer, Multiplayer, Opponent, AI, Tutorial
 }

@@ -46,8 +46,9 @@ public class HookScript : MonoBehaviour {
 			if(crate.gravityScale < 0.2f)
 				return;
 
-			// The crate is tagged with the hooking side's name even if AttachCrate returned early
-			// or began a magnet pull.
+			// A crate that AttachCrate refuses (delivered, or one is hooked already) is left as it is.
+			if(crate.isKinematic || isCrateHookedUp)
+				return;
 			AttachCrate(crate);
 			attachedCrateId = (byte)LevelManagerScript.GetItemNameId(coll.transform.parent.name);
 		

@@ -883,9 +883,7 @@ public class LevelManagerScript : MonoBehaviour
 
     public void ReservePowerUpForOpponent(byte id)
     {
-        // The Count test also rejects ids at or above the number of live power-ups, even when that
-        // key exists.
-        if (id >= levelPowerUps.Count || !levelPowerUps.ContainsKey(id))
+        if (!levelPowerUps.ContainsKey(id))
         {
             Debug.Log("power up Id not found");
             return;

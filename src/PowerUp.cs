@@ -161,12 +161,13 @@ public class PowerUp
 					"Level 4 : {3} sec\nLevel 5 : {4} sec\nLevel 6 : {5} sec", values[0], values[1], values[2], values[3], values[4], values[5]);
 				break;
 
-			// Only four values are set here, so levels 5 and 6 show 0.
 			case PowerUpType.PortalJump : 
 				values[0] = 1;
 				values[1] = 2;
 				values[2] = 3;
 				values[3] = 4;
+				values[4] = 5;
+				values[5] = 6;
 
 				powerUpInfo = string.Format("Use the Teleport to quickly jump to the other end of the map or right above a crate or delivery zone.\n" +
 					"Level 1 : {0} time\nLevel 2 : {1} times\nLevel 3 : {2} times\n" +

@@ -91,9 +91,9 @@ public class RopeScript : MonoBehaviour
 		activeHook = true;        
         hook.transform.rotation = Quaternion.identity;
 
-        // When the opponent uses camouflage, the hook of a Player or AI type is lowered but not
-        // shown.
-        if (controlScript.playerType == PlayerType.Player || 
+        // When the opponent uses camouflage, the opponent's hook (network or AI) is lowered but
+        // not shown.
+        if (controlScript.playerType == PlayerType.Opponent || 
             controlScript.playerType == PlayerType.AI)
         {
             if (PowerUpsManager.instance.opponentIsUsingCamouflage)   

@@ -62,15 +62,22 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void AnUnknownNameOpensTheLoginWindow()
+	public void AnUnknownNameOpensTheLoginWindowWhereAKnownOneLogsInAndHeadsTheMenu()
 	{
-		Register(NewName("unk"));
+		string known = NewName("known");
+		Register(known);
 		PlayerData.MyName = NewName("nobody");
 		Restart();
 
 		var menu = StartToMenu();
 		Until(() => menu.txtStatus.text == "Login nickname does not exist. Please check nickname.");
 		Assert.True(menu.registerWindow.gameObject.activeSelf);
+		lock (Server.Players.Lock) Server.Players.ByName(known).Rank = 160;
+		menu.txtRegisterNickname.text = known;
+		menu.OnRegister();
+		Until(() => menu.mainWindow.gameObject.activeSelf);
+		Assert.Equal(known, menu.txtHeaderName.text);
+		Assert.Equal("160", menu.txtHeaderRank.text);
 	}
 
 	[Fact]

@@ -17,7 +17,9 @@ public class DuelTests : GameTest
 		var core = level.myDrone.droneSpritesParent.GetChild(0);
 		Assert.Equal("droneCore_0", core.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(PlayerData.SelectedDrone.Core.colliderPoints[0], core.GetComponent<PolygonCollider2D>().GetPath(0));
-		Assert.NotNull(level.myDrone.rotorAnimators ?? (object)level.myDrone.jetParticles);
+		var body = PlayerData.SelectedDrone.Body;
+		Assert.Equal(body.isUsingPropellers ? body.propellerCoordinatesInGame.Length : 0, level.myDrone.rotorAnimators?.Length ?? 0);
+		Assert.Equal(body.isUsingPropellers ? 0 : body.jetEnginesColliderPoints.Length, level.myDrone.jetParticles?.Length ?? 0);
 		Assert.Equal(3, PowerUpsCount(level));
 		Seconds(2.2f);
 		Assert.InRange(level.timer, 146, 148);
@@ -26,7 +28,7 @@ public class DuelTests : GameTest
 	static int PowerUpsCount(LevelManagerScript level) => level.levelPowerUps.Count;
 
 	[Fact]
-	public void AHookedCrateDeliveredToAZoneCountsFifteenPoints()
+	public void AHookedCrateDeliveredToAZoneCountsFifteenPointsAndOneBrushedOnTheWayIsLeftAlone()
 	{
 		var level = StartAIDuel("crate");
 		var drone = level.myDrone;
@@ -35,6 +37,9 @@ public class DuelTests : GameTest
 
 		Engine.Contact(drone.hookScript.gameObject, Child(crate, "hookPoint"), "enter");
 		Assert.True(drone.hookScript.isCrateHookedUp);
+		Assert.Single(level.spawningCrates);
+		Engine.Contact(drone.hookScript.gameObject, Child(level.levelCrates[2].gameObject, "hookPoint"), "enter");
+		Assert.Equal(1, drone.hookScript.attachedCrateId);
 		Assert.Single(level.spawningCrates);
 		Seconds(0.5f);
 		Engine.Contact(Child(crate, "crateBottom_my"), level.levelCrateZones[0].gameObject, "enter");
@@ -145,5 +150,53 @@ public class DuelTests : GameTest
 		Until(() => ai.gameObject.activeSelf);
 		Assert.Equal(full, ai.health);
 		Assert.True(ai.areGameRulesApplied);
+		var spawns = AudioManager.instance.GetComponents<AudioSource>().Where(a => a.clip?.name == "Spawn").ToList();
+		Assert.NotEmpty(spawns);
+		Assert.All(spawns, spawn =>
+		{
+			Assert.Equal(1f, spawn.pitch);
+			Assert.Equal(PlayerData.SoundsVolume * 0.35f, spawn.volume);
+		});
+	}
+
+	static int PathLoops(AI_Navigation ai)
+	{
+		var running = (System.Collections.Generic.List<Coroutine>)typeof(Engine).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		FieldInfo Field(string name) => typeof(Coroutine).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+		return running.Count(c => Field("owner").GetValue(c) == ai && Field("root").GetValue(c).GetType().Name.Contains("FollowPath"));
+	}
+
+	[Fact]
+	public void AfterATeleportOneLoopFollowsThePath()
+	{
+		var level = StartAIDuel("teleport");
+		var ai = level.opponentDrone.aiNav;
+		Until(() => PathLoops(ai) == 1);
+		ai.JustTeleported();
+		Seconds(1);
+		Assert.Equal(1, PathLoops(ai));
+	}
+
+	[Fact]
+	public void TheAIDropsTheBatteryItWantedOnceItIsTaken()
+	{
+		var level = StartAIDuel("battery");
+		var ai = level.opponentDrone;
+		ai.aiNav.currentBatteryId = 0;
+		Engine.Contact(ai.hookScript.gameObject, Child(level.levelCrates[0].gameObject, "hookPoint"), "enter");
+		Engine.Contact(level.myDrone.gameObject, level.levelCollectables[0], "enter");
+		Seconds(1);
+		Assert.Equal(-1, ai.aiNav.currentBatteryId);
+	}
+
+	[Fact]
+	public void AHealthPowerUpHeldToItsEndAndTakenAgainLeavesTheDuelToItsEnd()
+	{
+		var level = StartAIDuel("health");
+		PowerUpsManager.instance.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.Health, 0);
+		Until(() => !PlayerData.HealthPowerUp.isActive, 40);
+		PowerUpsManager.instance.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.Health, 0);
+		level.timer = 1;
+		Until(() => level.GameOveMenu.activeSelf);
 	}
 }

@@ -93,6 +93,7 @@ public class FriendsTests : GameTest
 
 		menu.OnSwitchFacebookClicked();
 		Assert.False(PlayerData.IsFacebookEnabled);
+		menu.ShowSettingsWindow();
 		Assert.Equal("Disabled", menu.txtSettingsFacebookButton.text);
 		menu.OnSwitchFacebookClicked();
 		Assert.True(PlayerData.IsFacebookEnabled);

@@ -109,6 +109,13 @@ public abstract class GameTest : EngineTest
 		return LevelManagerScript.instance;
 	}
 
+	/// <summary>The player's acts as the start's commands (README).</summary>
+	protected static void Play(params string[] lines)
+	{
+		var player = new Commands(frames => Seconds(frames / 60f));
+		foreach (var line in lines) player.Run(line);
+	}
+
 	/// <summary>The app quits (closing its connection) before the engine is cleared.</summary>
 	public override void Dispose()
 	{

@@ -34,7 +34,10 @@ public class LeaderboardTests : GameTest
 		menu.ShowDailyLeaderboard();
 		Until(() => menu.dailyLeaderBoardScrollview.activeSelf && menu.dailyRanklistPrizes[2].text != "Loading...");
 
-		var first = menu.dailyLeaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>()[0];
+		var shown = menu.dailyLeaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>();
+		Seconds(0.5f);
+		Assert.Equal(Server.Players.All.Count(p => p.DailyRank > 0), menu.dailyLeaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>().Length);
+		var first = shown[0];
 		Assert.Equal(PlayerData.MyName, first.txtName.text);
 		Assert.Equal("9000", first.txtRank.text);
 		Assert.Equal("I. 5000", menu.dailyRanklistPrizes[0].text);
@@ -53,6 +56,8 @@ public class LeaderboardTests : GameTest
 		var menu = StartToMenu();
 		Until(() => PlayerData.Points == points + 700);
 		Assert.True(menu.dailyRewardLeaderboardWonWindow.activeSelf);
+		Until(() => menu.rlnDailyRewardLeaderboard.textComponent.text == "700");
+		Assert.Equal(PlayerData.Rank.ToString(), menu.txtHeaderRank.text);
 		Assert.Equal(0, me.DailyReward);
 		Until(() => me.Points == points + 700);
 	}
@@ -76,7 +81,7 @@ public class LeaderboardTests : GameTest
 
 		menu.profileWindow.ShowProfile("Raven", false);
 		Until(() => profile.txtRank.text == "520");
-		Assert.True(PlayerData.cachedAIs.ContainsKey("Raven"));
+		Assert.Equal(DroneData.allDrones[PlayerData.cachedAIs["Raven"][0]].name, profile.txtDroneName.text);
 		Assert.Equal(PlayerData.MapIdToName(PlayerData.CalculateUnlockedMapId(520)), profile.txtMapName.text);
 	}
 }

@@ -26,6 +26,20 @@ public class MenuShopTests : GameTest
 	}
 
 	[Fact]
+	public void APortalJumpBoughtToItsTopLevelsGivesFiveAndSixJumps()
+	{
+		var menu = Register(NewName("portal"));
+		PlayerData.Points = 100000;
+		menu.ShowPowerUps();
+		var card = menu.powerUpItems.First(i => i.powerUp.type == PowerUpType.PortalJump);
+		for (int i = 0; i < 4; i++) card.Upgrade();
+		Assert.Equal(5, card.powerUp.CurrentInitialValue);
+		card.Upgrade();
+		Assert.Equal(6, card.powerUp.CurrentInitialValue);
+		Assert.Contains("Level 6 : 6 times", card.powerUp.powerUpInfo);
+	}
+
+	[Fact]
 	public void ADroneIsBoughtWithItsPriceSelectedAndSoldForHalfButNeverTheLast()
 	{
 		var menu = Register(NewName("drone"));

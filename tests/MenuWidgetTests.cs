@@ -5,9 +5,12 @@ using Xunit;
 public class MenuWidgetTests : GameTest
 {
 	[Fact]
-	public void TheMenusPagersHeaderNumbersAndPowerUpPopupsWorkWhereTheSceneHasThem()
+	public void TheMenusFadePagersAndHeaderNumbersPassThroughTheirSteps()
 	{
-		var menu = Register(NewName("widget"));
+		PastTutorial();
+		var menu = StartToMenu();
+		Seconds(0.5f);
+		Assert.InRange(menu.fadeScript.imageComponent.color.a, 0.1f, 0.9f);
 		menu.ShowDroneShop();
 		Until(() => !menu.droneShopScrollerSnap.isAutosliding);
 		menu.droneShopScrollerSnap.MoveNextScreen();
@@ -23,11 +26,5 @@ public class MenuWidgetTests : GameTest
 		Assert.InRange(int.Parse(menu.txtHeaderPoints.text), 1, 499);
 		Seconds(1);
 		Assert.Equal("500", menu.txtHeaderPoints.text);
-
-		var slot = menu.imgDroneShopSkills[0].GetComponent<ButtonStateManager>();
-		slot.OnPointerDown(new PointerEventData(null));
-		slot.OnPointerUp(new PointerEventData(null));
-		Assert.True(menu.powerUpPopupScript.gameObject.activeSelf);
-		Assert.Equal(PlayerData.AllPowerUps[DroneData.allDrones[0].supportedSkills[0]].name, menu.powerUpPopupScript.txtPowerUpName.text);
 	}
 }

@@ -80,12 +80,19 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
-	public void AnotherProtocolVersionIsRefused()
+	public void AGameOfAnotherProtocolVersionIsToldToUpdate()
 	{
-		using var socket = new TcpClient();
-		socket.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
-		Write(socket.GetStream(), NetworkCommand.Connect, new ConnectData { name = "old", id = 1, version = (ushort)(SerializationUtillity.version + 1) });
-		Assert.False(((ConnectData)Read(socket.GetStream()).data).isConnected);
+		Server.Duels.Version++;
+		try
+		{
+			PastTutorial();
+			var menu = StartToMenu();
+			menu.txtRegisterNickname.text = NewName("old");
+			menu.OnRegister();
+			Until(() => CommunicationScript.instance.txtStatus.text.StartsWith("You must update"));
+			Assert.False(CommunicationScript.instance.isLoggedIn);
+		}
+		finally { Server.Duels.Version--; }
 	}
 
 	[Fact]

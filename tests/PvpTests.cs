@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -38,8 +39,26 @@ public class PvpTests : GameTest
 		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.CrateDelivered, crateId = 0, crateZoneId = 0, deliveredCrates = 1, sessionPoints = 15 });
 		Until(() => level.opponentDrone.deliveredCrates == 1);
 		Write(other.stream, NetworkCommand.UpdatePosition, new PositionData { position_x = 3, position_y = 2, rotation = 0 });
-		Until(() => Vector2.Distance(level.opponentDrone.transform.position, new Vector2(3, 2)) < 0.5f);
+		Until(() => Vector2.Distance(level.opponentDrone.transform.position, new Vector2(3, 2)) < 0.1f);
+		Seconds(5);
+		Assert.True(Vector2.Distance(level.opponentDrone.transform.position, new Vector2(3, 2)) < 0.1f, level.opponentDrone.transform.position.ToString());
+	}
 
+	[Fact]
+	public void TheOtherSidesMagnetPullsAnyLivePowerUpAndItsCamouflageHidesItsHook()
+	{
+		using var other = new OtherDevice(9600, "rival");
+		var level = StartDuel(other);
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.PowerUpCollected, powerUpId = (byte)level.levelPowerUps.Keys.Min() });
+		Until(() => level.levelPowerUps.Count == 2);
+		int id = level.levelPowerUps.Keys.Max();
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.ReservePowerUp, powerUpId = (byte)id });
+		Until(() => level.levelPowerUps[id].GetComponent<PowerUpScript>().isMoving);
+
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.ActivatePowerUp, powerUpType = (byte)PowerUpType.Camouflage, powerUpLevel = 0 });
+		Until(() => PowerUpsManager.instance.opponentIsUsingCamouflage);
+		Engine.Contact(level.opponentDrone.gameObject, level.levelCrates.Values.First().gameObject, "enter");
+		Assert.False(level.opponentDrone.ropeScript.ropeElements[5].GetComponent<SpriteRenderer>().enabled);
 	}
 
 	[Fact]
@@ -65,7 +84,7 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void AStunTappedOnTheOpponentStunsHimAndTheOtherSideHearsItsUseAndEnd()
+	public void AStunTappedOnTheOpponentStunsHimAndTheOtherSideHearsItsUseBeforeItsEnd()
 	{
 		using var other = new OtherDevice(9400, "rival");
 		var level = StartDuel(other);
@@ -76,12 +95,14 @@ public class PvpTests : GameTest
 		Input.SetTouch(false);
 		Assert.True(level.opponentDrone.isStunned);
 
+		// The last charge's use reaches the other side while its Stun is still active there.
 		var heard = new List<DuelUpdateContext>();
-		while (!heard.Contains(DuelUpdateContext.UsePowerUp) || !heard.Contains(DuelUpdateContext.DeactivatePowerUp))
+		while (!heard.Contains(DuelUpdateContext.DeactivatePowerUp))
 		{
 			var update = (DuelUpdate)other.Expect(NetworkCommand.DuelUpdate).data;
-			if (update.powerUpType == (byte)PowerUpType.Stun) heard.Add(update.context);
+			if (update.powerUpType == (byte)PowerUpType.Stun && update.context != DuelUpdateContext.ActivatePowerUp) heard.Add(update.context);
 		}
+		Assert.Equal(new[] { DuelUpdateContext.UsePowerUp, DuelUpdateContext.DeactivatePowerUp }, heard);
 	}
 
 	[Fact]

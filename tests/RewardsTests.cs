@@ -107,10 +107,13 @@ public class ArenaTests : GameTest
 		PlayerData.IncrementRank((int)PlayerData.mapsThresholds[1]);
 		Assert.Equal(1, PlayerData.UnlockedMapId);
 		uint points = PlayerData.Points;
+		string rank = menu.txtHeaderRank.text;
 
 		menu.ShowMapsWindow();
 		Until(() => PlayerData.Points == points + (uint)PlayerData.NewMapUnlockReward);
 		Assert.True(menu.newMapRewardWindow.activeSelf);
+		Until(() => menu.rlnNewMapRewardRollingText.textComponent.text == PlayerData.NewMapUnlockReward.ToString());
+		Assert.Equal(rank, menu.txtHeaderRank.text);
 
 		menu.ShowMainWindow();
 		menu.ShowMapsWindow();

@@ -39,13 +39,37 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void TheScriptedDuelEndsAtZeroAndItsNextOpensTheMenuAtStateTwo()
+	public void TheScriptedDuelsStunAndRocketLessonsRunToItsEndAndItsNextOpensTheMenuAtStateTwo()
 	{
 		PlayerPrefs.SetInt("PlayerPrefsVersion", 1);
 		PlayerPrefs.SetInt("TutorialState", 1);
 		Engine.LoadScene("Splash");
 		Until(() => Engine.ActiveScene == "Tutorial_1" && LevelManagerScript.instance != null && LevelManagerScript.instance.myDrone != null && LevelManagerScript.instance.myDrone.areGameRulesApplied);
 		var level = LevelManagerScript.instance;
+		var tutorial = TutorialScript.instance;
+		var me = level.myDrone.attachedRigidbody;
+		GameObject Box() => level.levelPowerUps.Values.Single().gameObject;
+
+		Engine.Contact(me.gameObject, Box(), "enter");
+		Play("touch down Level/Drone_1/StuntTarget", "frames 1", "touch up");
+		Assert.True(level.opponentDrone.isStunned);
+		Assert.Equal(1, tutorial.tutorialSubStage);
+
+		var crate = level.levelCrates[0].transform;
+		Engine.Contact(level.myDrone.hookScript.gameObject, crate.Find("hookPoint").gameObject, "enter");
+		Engine.Contact(crate.Find("crateBottom_my").gameObject, level.levelCrateZones[0].gameObject, "enter");
+		Engine.Contact(me.gameObject, Box(), "enter");
+		Assert.Equal(2, tutorial.tutorialSubStage);
+		// The rocket locks on once the opponent is on screen beside the drone.
+		Until(() => { me.position = level.opponentDrone.transform.position + new Vector3(3, 0); me.velocity = Vector2.zero; return PowerUpsManager.instance.rocketLock.gameObject.activeSelf; });
+		Play("tap PowerUpsManager.leftPowerUpImages[0]");
+		Assert.Equal(0, PlayerData.RocketPowerUp.currentValue);
+		Engine.Contact(me.gameObject, Box(), "enter");
+		Assert.Equal(3, tutorial.tutorialSubStage);
+		Until(() => !level.opponentDrone.isStunned && level.opponentDrone.gameObject.activeSelf);
+		Play("touch down Level/Drone_1/StuntTarget", "frames 1", "touch up");
+		Assert.True(tutorial.bubble_2.activeSelf);
+
 		level.timer = 1;
 		Until(() => TutorialScript.instance.endScreen.activeSelf);
 
@@ -86,9 +110,16 @@ public class TutorialTests : GameTest
 		Until(() => level.GameOveMenu.activeSelf);
 		uint points = PlayerData.Points;
 
+		uint bolts = PlayerData.Bolts, nuts = PlayerData.Nuts, propellers = PlayerData.Propellers;
+
 		level.BacktoMainMenu();
-		Assert.True(level.victoryToolboxWindow.gameObject.activeSelf);
-		Assert.True(PlayerData.Points >= points);
+		var box = level.victoryToolboxWindow;
+		Assert.True(box.gameObject.activeSelf);
+		Assert.True(box.rewardItemOne + box.rewardItemTwo + box.rewardItemThree + box.rewardItemFour > 0);
+		Assert.Equal(points + (uint)box.rewardItemOne, PlayerData.Points);
+		Assert.Equal(bolts + (uint)box.rewardItemTwo, PlayerData.Bolts);
+		Assert.Equal(nuts + (uint)box.rewardItemThree, PlayerData.Nuts);
+		Assert.Equal(propellers + (uint)box.rewardItemFour, PlayerData.Propellers);
 		level.OnVictoryToolboxDoneClicked();
 		Until(() => Engine.ActiveScene == "MenuScene" && Object.FindObjectOfType<MenuSceneScript>() != null);
 		Assert.Equal(4, PlayerData.TutorialState);

@@ -112,10 +112,10 @@ namespace UnityEngine
 		public static void Pause(bool paused) { foreach (var b in Behaviours().ToList()) Send(b, "OnApplicationPause", paused); }
 		public static void Quit() { foreach (var b in Behaviours().ToList()) Send(b, "OnApplicationQuit"); }
 
-		/// <summary>A physics contact between two objects, sent to both as trigger or collision messages.</summary>
+		/// <summary>A physics contact between two objects, sent to both as trigger messages when either has a trigger, else as collision messages.</summary>
 		public static void Contact(GameObject a, GameObject b, string phaseName)
 		{
-			var ca = a.GetComponent<Collider2D>(); var cb = b.GetComponent<Collider2D>();
+			var ca = a.GetComponents<Collider2D>().OrderBy(c => !c.isTrigger).FirstOrDefault(); var cb = b.GetComponents<Collider2D>().OrderBy(c => !c.isTrigger).FirstOrDefault();
 			string p = char.ToUpper(phaseName[0]) + phaseName.Substring(1).ToLower();
 			if (ca != null && cb != null)
 			{

@@ -14,6 +14,8 @@ namespace GameServer
 	public class DuelServer
 	{
 		public const int Port = 10343;
+		/// <summary>The protocol version it takes, the game's own unless set otherwise.</summary>
+		public ushort Version = SerializationUtillity.version;
 
 		enum State { Idle, Searching, Available, InDuel }
 
@@ -129,7 +131,7 @@ namespace GameServer
 			{
 				case NetworkCommand.Connect:
 					var connect = (ConnectData)data;
-					connect.isConnected = connect.version == SerializationUtillity.version;
+					connect.isConnected = connect.version == Version;
 					Send(c, NetworkCommand.Connect, connect);
 					if (!connect.isConnected) return;
 					c.info = connect;
