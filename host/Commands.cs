@@ -113,24 +113,19 @@ public class Commands
 	/// <summary>Where the object is on the screen, through the main camera.</summary>
 	static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
 
-	/// <summary>A finger goes down on the object and up again, sent as the event system does to the nearest object up its tree with a handler.</summary>
+	/// <summary>A finger goes down on the object and up again, sent as the event system does: down to the nearest object up its tree with a handler, up to that same object while it is still active.</summary>
 	static void Tap(GameObject go)
 	{
 		var data = new PointerEventData(null) { position = OnScreen(go) };
 		data.pressPosition = data.position;
-		foreach (var h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
-		foreach (var h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(data);
+		var pressed = go.transform;
+		while (pressed != null && !Handlers<IPointerDownHandler>(pressed).Any()) pressed = pressed.parent;
+		if (pressed == null) throw new ArgumentException("nothing to tap at " + go.name);
+		foreach (var h in Handlers<IPointerDownHandler>(pressed)) h.OnPointerDown(data);
+		foreach (var h in Handlers<IPointerUpHandler>(pressed)) h.OnPointerUp(data);
 	}
 
-	static IEnumerable<T> Handlers<T>(GameObject go)
-	{
-		for (Transform t = go.transform; t != null; t = t.parent)
-		{
-			var handlers = t.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).OfType<T>().ToList();
-			if (handlers.Count > 0) return handlers;
-		}
-		throw new ArgumentException("nothing to tap at " + go.name);
-	}
+	static List<T> Handlers<T>(Transform t) => t.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).OfType<T>().ToList();
 
 	static object Convert(string text, Type type) =>
 		type == typeof(bool) ? bool.Parse(text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
