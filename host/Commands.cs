@@ -118,11 +118,15 @@ public class Commands
 	{
 		var data = new PointerEventData(null) { position = OnScreen(go) };
 		data.pressPosition = data.position;
-		var pressed = go.transform;
-		while (pressed != null && !Handlers<IPointerDownHandler>(pressed).Any()) pressed = pressed.parent;
-		if (pressed == null) throw new ArgumentException("nothing to tap at " + go.name);
-		foreach (var h in Handlers<IPointerDownHandler>(pressed)) h.OnPointerDown(data);
-		foreach (var h in Handlers<IPointerUpHandler>(pressed)) h.OnPointerUp(data);
+		for (Transform pressed = go.transform; pressed != null; pressed = pressed.parent)
+		{
+			var downs = Handlers<IPointerDownHandler>(pressed);
+			if (downs.Count == 0) continue;
+			foreach (var h in downs) h.OnPointerDown(data);
+			foreach (var h in Handlers<IPointerUpHandler>(pressed)) h.OnPointerUp(data);
+			return;
+		}
+		throw new ArgumentException("nothing to tap at " + go.name);
 	}
 
 	static List<T> Handlers<T>(Transform t) => t.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).OfType<T>().ToList();

@@ -108,9 +108,7 @@ public class TutorialTests : GameTest
 		level.myDrone.deliveredCrates = 1;
 		level.timer = 1;
 		Until(() => level.GameOveMenu.activeSelf);
-		uint points = PlayerData.Points;
-
-		uint bolts = PlayerData.Bolts, nuts = PlayerData.Nuts, propellers = PlayerData.Propellers;
+		uint points = PlayerData.Points, bolts = PlayerData.Bolts, nuts = PlayerData.Nuts, propellers = PlayerData.Propellers;
 
 		level.BacktoMainMenu();
 		var box = level.victoryToolboxWindow;

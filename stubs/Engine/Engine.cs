@@ -115,7 +115,8 @@ namespace UnityEngine
 		/// <summary>A physics contact between two objects, sent to both as trigger messages when either has a trigger, else as collision messages.</summary>
 		public static void Contact(GameObject a, GameObject b, string phaseName)
 		{
-			var ca = a.GetComponents<Collider2D>().OrderBy(c => !c.isTrigger).FirstOrDefault(); var cb = b.GetComponents<Collider2D>().OrderBy(c => !c.isTrigger).FirstOrDefault();
+			Collider2D ContactCollider(GameObject go) => go.GetComponents<Collider2D>().OrderBy(c => !c.isTrigger).FirstOrDefault();
+			var ca = ContactCollider(a); var cb = ContactCollider(b);
 			string p = char.ToUpper(phaseName[0]) + phaseName.Substring(1).ToLower();
 			if (ca != null && cb != null)
 			{
