@@ -113,7 +113,7 @@ public class Commands
 	/// <summary>Where the object is on the screen, through the main camera.</summary>
 	static Vector2 OnScreen(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
 
-	/// <summary>A finger goes down on the object and up again, sent as the event system does: down to the nearest object up its tree with a handler, up to that same object while it is still active.</summary>
+	/// <summary>A finger goes down on the object and up again, sent as the event system does: down to the nearest object up its tree with a press or click handler, then up and click to that same object while it is still active.</summary>
 	static void Tap(GameObject go)
 	{
 		var data = new PointerEventData(null) { position = OnScreen(go) };
@@ -121,9 +121,10 @@ public class Commands
 		for (Transform pressed = go.transform; pressed != null; pressed = pressed.parent)
 		{
 			var downs = Handlers<IPointerDownHandler>(pressed);
-			if (downs.Count == 0) continue;
+			if (downs.Count == 0 && Handlers<IPointerClickHandler>(pressed).Count == 0) continue;
 			foreach (var h in downs) h.OnPointerDown(data);
 			foreach (var h in Handlers<IPointerUpHandler>(pressed)) h.OnPointerUp(data);
+			foreach (var h in Handlers<IPointerClickHandler>(pressed)) h.OnPointerClick(data);
 			return;
 		}
 		throw new ArgumentException("nothing to tap at " + go.name);

@@ -235,6 +235,8 @@ public static partial class Scenes
 		UI("online", profile.imgStatus);
 		profile.imgSupportedPowerUps = Enumerable.Range(0, 6).Select(i => Skill("skill_" + i, profile.transform)).ToArray();
 		profile.droneParent = DroneImages("drone", profile.transform);
+		// Its close button's click hides the window, as the scene binds it.
+		Kit.Add<Button>("btnClose", profile.transform).onClick.AddListener(() => profile.gameObject.SetActive(false));
 
 		var purchaser = Kit.Add<Purchaser>("Purchaser", root);
 		purchaser.menuScript = menu;

@@ -24,6 +24,8 @@ public class FriendsTests : GameTest
 
 	UIFacebookFriendItem PalRow(MenuSceneScript menu) => menu.facebookItems.First(i => i.gameObject.activeSelf && i.fbProfile.gameID == pal.Id);
 
+	void TapBattle(MenuSceneScript menu) => Play("tap MenuSceneScript.facebookItems[" + Array.IndexOf(menu.facebookItems, PalRow(menu)) + "].btnBattle");
+
 	[Fact]
 	public void SigningInRegistersTheIdAndListsTheRegisteredFriendsWithRankAndOnlineState()
 	{
@@ -48,7 +50,7 @@ public class FriendsTests : GameTest
 		var menu = FriendsOpen(true, out var device);
 		using (device)
 		{
-			PalRow(menu).OnBattleClicked();
+			TapBattle(menu);
 			var challenge = (ChallengeInfo)device.Expect(NetworkCommand.ChallengePlayer).data;
 			Assert.Equal(PlayerData.ID, challenge.playerId);
 			Assert.Equal(PlayerData.MyName, challenge.playerName);
@@ -59,11 +61,19 @@ public class FriendsTests : GameTest
 	}
 
 	[Fact]
-	public void AChallengeToAFriendWhoWentOfflineSaysSo()
+	public void AChallengeToAFriendWhoWentOfflineSaysSoAndAnOfflineFriendsButtonDoesNothing()
 	{
-		var menu = FriendsOpen(false, out _);
-		PalRow(menu).OnBattleClicked();
+		var menu = FriendsOpen(true, out var device);
+		device.Dispose();
+		Until(() => !Server.Duels.IsOnline(pal.Id));
+		TapBattle(menu);
 		Until(() => PalRow(menu).txtBattleButton.text == "Just went offline");
+
+		menu.ShowFriendsWindow();
+		Until(() => PalRow(menu).txtBattleButton.text == "Battle");
+		TapBattle(menu);
+		Seconds(1);
+		Assert.Equal("Battle", PalRow(menu).txtBattleButton.text);
 	}
 
 	[Fact]

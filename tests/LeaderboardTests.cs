@@ -4,6 +4,16 @@ using Xunit;
 
 public class LeaderboardTests : GameTest
 {
+	/// <summary>A new player whose daily rank the server has taken.</summary>
+	static MenuSceneScript RankedToday(string prefix, uint dailyRank)
+	{
+		var menu = Register(NewName(prefix));
+		PlayerData.DailyRank = dailyRank;
+		WebCommunication.instance.SendStats();
+		Until(() => Server.Players.ByName(PlayerData.MyName).DailyRank == dailyRank);
+		return menu;
+	}
+
 	[Fact]
 	public void TheAllTimeListShowsTheServersPlayersByRankWithWhoIsOnline()
 	{
@@ -27,10 +37,7 @@ public class LeaderboardTests : GameTest
 	[Fact]
 	public void TheDailyListShowsTodaysRanksAndThePrizes()
 	{
-		var menu = Register(NewName("daily"));
-		PlayerData.DailyRank = 9000;
-		WebCommunication.instance.SendStats();
-		Until(() => Server.Players.ByName(PlayerData.MyName).DailyRank == 9000);
+		var menu = RankedToday("daily", 9000);
 		menu.ShowDailyLeaderboard();
 		Until(() => menu.dailyLeaderBoardScrollview.activeSelf && menu.dailyRanklistPrizes[2].text != "Loading...");
 
@@ -42,6 +49,18 @@ public class LeaderboardTests : GameTest
 		Assert.Equal("9000", first.txtRank.text);
 		Assert.Equal("I. 5000", menu.dailyRanklistPrizes[0].text);
 		Assert.Equal("III. 1000", menu.dailyRanklistPrizes[2].text);
+	}
+
+	[Fact]
+	public void AClosedProfileLeavesTheDailyListItsOnlineMarks()
+	{
+		var menu = RankedToday("close", 9100);
+		Play("call MenuSceneScript.ShowLeaderBoard", "wait 2", "call MenuSceneScript.leaderBoardItems[5].OnPlayerClicked", "wait 2", "tap Menu/profileWindow/btnClose");
+		Assert.False(menu.profileWindow.gameObject.activeSelf);
+
+		Play("call MenuSceneScript.ShowDailyLeaderboard", "wait 3");
+		var mine = menu.dailyLeaderBoardScrollview.GetComponentsInChildren<LeaderboardItem>().First(r => r.txtName.text == PlayerData.MyName);
+		Assert.Equal(PlayerData.GameGreenColor, mine.imgOnlineStatus.color);
 	}
 
 	[Fact]
