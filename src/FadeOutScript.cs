@@ -49,10 +49,10 @@ public class FadeOutScript : MonoBehaviour
         tempColor.a += fadeStep;
         imageComponent.color = tempColor;
 
-        // isFading is not cleared, so after the end alpha keeps decreasing below the forced 0 each
-        // tick.
+        // At the end the alpha is set to the end value and the fade stops.
         if (fadeTimer <= 0)
         {
+            isFading = false;
             tempColor = imageComponent.color;
             tempColor.a = endValue;
             imageComponent.color = tempColor;

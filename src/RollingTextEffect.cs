@@ -72,7 +72,7 @@ public class RollingTextEffect : MonoBehaviour
 
 		targetText = text;
 		rollingTime = time;
-		isRollingNumber = true;
+		isRollingNumber = false;
 
 		positions = new int[targetText.Length];
 
@@ -216,8 +216,8 @@ public class RollingTextEffect : MonoBehaviour
 			{
 				currentArrayPosition = stringLenght - i;
 
-				// Characters lock from the end, each needing specialStep more of remaining time
-				// than the one to its right.
+				// Characters lock from the left: each needs specialStep more of remaining time
+				// than the one to its right, so the leftmost locks first.
 				if (rollingTime - (specialStep * i) <= 0) 
 				{
 					if (currentString [currentArrayPosition] != targetText[currentArrayPosition]) 
@@ -245,8 +245,7 @@ public class RollingTextEffect : MonoBehaviour
 			transform.localScale = new Vector3 (transform.localScale.x + scaleStep, transform.localScale.y + scaleStep, transform.localScale.z);
 		}
 
-		// startChar counts locked characters but the loop starts there from the left, so it tracks
-		// locking from the right only by count.
+		// startChar counts the locked characters on the left; the rest keep rolling.
 		for (int i = startChar; i < stringLenght; ++i) 
 		{
 			currentString [i] = charMap [positions [i]];

@@ -40,19 +40,17 @@ public class ScrollerOptimization : MonoBehaviour
 		{
 			currentRect = childTransforms [i];
 
-			// The child centre is moved up and down by half its height in screen units; the child
-			// stays active while either edge point is inside the scroll view.
-			positionMax = currentRect.position;
+			// The child centre is moved up and down by half its height in its own units, then taken
+			// to the screen; the child stays active while either edge point is inside the scroll
+			// view, or while it covers the view's centre.
+			positionMax = currentRect.TransformPoint (new Vector3 (0, currentRect.rect.height/2));
 			positionMax = RectTransformUtility.WorldToScreenPoint (cam, positionMax);
-			positionMax.y += currentRect.rect.height/2;
 
-			positionMin = currentRect.position;
+			positionMin = currentRect.TransformPoint (new Vector3 (0, -currentRect.rect.height/2));
 			positionMin = RectTransformUtility.WorldToScreenPoint (cam, positionMin);
-			positionMin.y -= currentRect.rect.height/2;
 			
-			// A child taller than the view with both edges outside gets disabled even though it
-			// covers the view.
-			if (RectTransformUtility.RectangleContainsScreenPoint (scrollViewRect, positionMax, cam) || RectTransformUtility.RectangleContainsScreenPoint (scrollViewRect, positionMin, cam)) 
+			if (RectTransformUtility.RectangleContainsScreenPoint (scrollViewRect, positionMax, cam) || RectTransformUtility.RectangleContainsScreenPoint (scrollViewRect, positionMin, cam)
+				|| RectTransformUtility.RectangleContainsScreenPoint (currentRect, RectTransformUtility.WorldToScreenPoint (cam, scrollViewRect.TransformPoint (scrollViewRect.rect.center)), cam)) 
 			{
 				if (!currentRect.gameObject.activeSelf)
 					currentRect.gameObject.SetActive (true);

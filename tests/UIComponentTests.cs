@@ -281,9 +281,12 @@ public class UIEffectTests : EngineTest
 	}
 
 	[Fact]
-	public void AListKeepsOnlyTheRowsInsideItsViewActive()
+	public void AListKeepsOnlyTheRowsInsideItsViewActiveOnAScaledCanvas()
 	{
+		var canvas = new GameObject("canvas", typeof(RectTransform));
+		canvas.transform.localScale = new Vector3(2, 2, 1);
 		var view = new GameObject("view", typeof(RectTransform)).transform as RectTransform;
+		view.SetParent(canvas.transform, false);
 		view.sizeDelta = new Vector2(100, 100);
 		var box = new GameObject("box", typeof(RectTransform));
 		box.transform.SetParent(view, false);
