@@ -860,7 +860,7 @@ public class AI_Navigation : MonoBehaviour
             {
                 // Takes the first close, upright, unhooked crate in dictionary order, not the
                 // nearest one.
-                if (myDrone.hookScript.attachedCrateId != crate.Key && crate.Value.rotation < 2f && crate.Value.rotation > -2f && IsItemInCloseRange(crate.Value.transform))
+                if (crate.Value != null && myDrone.hookScript.attachedCrateId != crate.Key && crate.Value.rotation < 2f && crate.Value.rotation > -2f && IsItemInCloseRange(crate.Value.transform))
                 {
                     SetCrateDestination(crate.Key);
                     return true;
@@ -872,7 +872,7 @@ public class AI_Navigation : MonoBehaviour
             Dictionary<int, Transform> powerUps = LevelManagerScript.instance.levelPowerUps;
             foreach (KeyValuePair<int, Transform> powerUp in powerUps)
             {
-                if (IsItemInCloseRange(powerUp.Value))
+                if (powerUp.Value != null && IsItemInCloseRange(powerUp.Value))
                 {
                     currentPowerUpId = LevelManagerScript.GetItemNameId(powerUp.Value.name);
                     SetDestination(powerUp.Value.position);

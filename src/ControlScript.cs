@@ -844,11 +844,11 @@ public class ControlScript : MonoBehaviour
 			coll.name != string.Format("ForceField_{0}", playerType.ToString()))
 		{
 			// Impulses are limited to one per 500 ms while inside another drone's field; the push
-			// points toward the field's center.
+			// points away from the field's center.
 			if (lastForceFieldHitTime < DateTime.Now.AddMilliseconds(-500))
 			{
 				lastForceFieldHitTime = DateTime.Now;
-				attachedRigidbody.AddForce((coll.transform.position - this.transform.position).normalized * this.SIDE_FORCE, ForceMode2D.Impulse);
+				attachedRigidbody.AddForce((this.transform.position - coll.transform.position).normalized * this.SIDE_FORCE, ForceMode2D.Impulse);
 			}
 		}
 	}

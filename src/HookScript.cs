@@ -173,7 +173,7 @@ public class HookScript : MonoBehaviour {
 		       Time.timeSinceLevelLoad - timeStart < 1f)
 		{
 			crate.position 	= 	Vector2.MoveTowards(crate.position, target.position, 4.2f * Time.deltaTime);
-			crate.rotation	=	Mathf.SmoothDampAngle(crate.rotation, target.rotation.z, ref refDampSpeedRotation, dampTime);
+			crate.rotation	=	Mathf.SmoothDampAngle(crate.rotation, target.eulerAngles.z, ref refDampSpeedRotation, dampTime);
 			
 			yield return new WaitForEndOfFrame();
 		}

@@ -320,8 +320,8 @@ public class PowerUp
 	}
 	
 	/// <summary>
-	/// The value is reset before the level is raised, so currentValue keeps the old level's value
-	/// until the next reset. The new level is saved through PlayerData.PowerUpsString.
+	/// The level is raised, then the value is reset to the new level's. The new level is saved
+	/// through PlayerData.PowerUpsString.
 	/// </summary>
 	public void UpgradePowerUp(){
 
@@ -332,8 +332,8 @@ public class PowerUp
 			return;
 
 		PlayerData.IncrementPoints(-CurrentUpgradePrice);
-		ResetCurrentValue();
 		currentLevel++;
+		ResetCurrentValue();
 		PlayerPrefs.SetString("PowerUps", PlayerData.PowerUpsString);
 
 		Mixpanel.SendEvent ("Power Up Upgraded");

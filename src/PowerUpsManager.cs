@@ -1117,8 +1117,12 @@ public class PowerUpsManager : MonoBehaviour {
 		if (GetOpponentActivePowerUp(PowerUpType.ForceField) != null) {
 			opponentDrone.ToggleForceField(true);	
 		}
-		// The opponent is revealed for half a second, then hidden again.
+		// The opponent is revealed for half a second, then hidden again while its camouflage
+		// lasts and my radar is off.
 		yield return new WaitForSeconds(0.5f);
+		if (GetOpponentActivePowerUp(PowerUpType.Camouflage) == null || PlayerData.RadarPowerUP.isActive) {
+			yield break;
+		}
 		if (GetOpponentActivePowerUp(PowerUpType.ForceField) != null) {
 			opponentDrone.ToggleForceField(false);	
 		}

@@ -20,6 +20,7 @@ public class TutorialScript : MonoBehaviour
 	public GameObject crateZone;
 	
 	bool isCounting;
+	Coroutine countDownRoutine;
 	bool secondStage;
 	Collider2D[] colliders;
 	public HookScript hookScript;
@@ -137,9 +138,11 @@ public class TutorialScript : MonoBehaviour
 			}
 			arrowUp.SetActive (false);
 			tapAndHold.SetActive (false);
-			// Each entry starts a new countdown coroutine; leaving clears isCounting, which stops
-			// the running countdown at its next check.
-			StartCoroutine (CountDown ());
+			// Each entry starts the countdown again; leaving clears isCounting, which stops the
+			// running countdown at its next check.
+			if (countDownRoutine != null)
+				StopCoroutine (countDownRoutine);
+			countDownRoutine = StartCoroutine (CountDown ());
 		}		
 	}
 	

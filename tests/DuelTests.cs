@@ -121,6 +121,19 @@ public class DuelTests : GameTest
 	}
 
 	[Fact]
+	public void TheOtherDroneInsideAForceFieldIsPushedAwayFromIt()
+	{
+		var level = StartAIDuel("field");
+		PowerUpsManager.instance.ActivateTutorialPowerUp(PlayerType.Multiplayer, PowerUpType.ForceField, 0);
+		var field = GameObject.Find("ForceField_Multiplayer");
+		var ai = level.opponentDrone;
+		ai.attachedRigidbody.position = (Vector2)field.transform.position + new Vector2(1, 0);
+		ai.attachedRigidbody.velocity = Vector2.zero;
+		Engine.Contact(ai.gameObject, field, "stay");
+		Assert.True(ai.attachedRigidbody.velocity.x > 0, ai.attachedRigidbody.velocity.ToString());
+	}
+
+	[Fact]
 	public void TheAIFindsAPathAroundAnObstacleAndSteersAlongIt()
 	{
 		var level = StartAIDuel("nav");

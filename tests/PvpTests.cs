@@ -59,6 +59,14 @@ public class PvpTests : GameTest
 		Until(() => PowerUpsManager.instance.opponentIsUsingCamouflage);
 		Engine.Contact(level.opponentDrone.gameObject, level.levelCrates.Values.First().gameObject, "enter");
 		Assert.False(level.opponentDrone.ropeScript.ropeElements[5].GetComponent<SpriteRenderer>().enabled);
+
+		// A hit shows the camouflaged drone for a moment; its camouflage ending then leaves it shown.
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.Hit, damageCoordinate_x = 255, healthOpponent = 9 });
+		Until(() => !PowerUpsManager.instance.opponentIsUsingCamouflage);
+		Write(other.stream, NetworkCommand.DuelUpdate, new DuelUpdate { context = DuelUpdateContext.DeactivatePowerUp, powerUpType = (byte)PowerUpType.Camouflage });
+		Seconds(1);
+		Assert.False(PowerUpsManager.instance.opponentIsUsingCamouflage);
+		Assert.True(level.opponentDrone.droneSpritesParent.GetChild(0).GetComponent<SpriteRenderer>().enabled);
 	}
 
 	[Fact]

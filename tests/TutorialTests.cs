@@ -20,7 +20,13 @@ public class TutorialTests : GameTest
 		Assert.True(drone.attachedRigidbody.velocity.y > 0);
 		Input.SetTouch(false);
 
+		// Leaving the landing and coming back starts the countdown of its four digits again.
 		Engine.Contact(drone.gameObject, tutorial.gameObject, "enter");
+		Seconds(0.5f);
+		Engine.Contact(drone.gameObject, tutorial.gameObject, "exit");
+		Engine.Contact(drone.gameObject, tutorial.gameObject, "enter");
+		Seconds(3.7f);
+		Assert.False(tutorial.batteries.activeSelf);
 		Until(() => tutorial.batteries.activeSelf);
 		Engine.Contact(drone.gameObject, Named("battery_0"), "enter");
 		Assert.Equal(5, drone.sessionPoints);
