@@ -29,7 +29,7 @@ public static class Program
 		new Thread(() => { string l; while ((l = reader.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 
 		var commands = new Commands(RunFrames);
-		while (!commands.Quit)
+		while (!commands.Quit && !Engine.HasQuit)
 		{
 			if (lines.TryTake(out string line, 0)) { commands.Run(line); continue; }
 			if (lines.IsCompleted) break;

@@ -99,7 +99,7 @@ public class CommunicationScript : MonoBehaviour {
 			int ipAddressListLength = hostInfo.AddressList.Length;
 
 			if(ipAddressListLength == 0)
-				return;
+				throw new SocketException((int)SocketError.HostNotFound);
 
 			IPAddress hostAddr = hostInfo.AddressList[0];
 
@@ -115,12 +115,13 @@ public class CommunicationScript : MonoBehaviour {
 			}
 
 			var result = clientSocket.BeginConnect(ipv6, 10343, null, null);
-			// Waits at most 3 seconds for the connection; on timeout it returns without starting
-			// the listener or sender.
+			// Waits at most 3 seconds for the connection; on timeout the socket is closed and the
+			// arena is shown unreachable, without starting the listener or sender.
 			var success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3));
 			if (!success)
 			{
-				return;
+				clientSocket.Close();
+				throw new SocketException((int)SocketError.TimedOut);
 			}
 
 			clientSocket.EndConnect(result);
@@ -235,7 +236,13 @@ public class CommunicationScript : MonoBehaviour {
 		while(isRunning){
 			if(serverStream.DataAvailable){
 				RawNetworkData rawData = new RawNetworkData();
-				rawData.DeserializeClass(serverStream);
+				try{
+					rawData.DeserializeClass(serverStream);
+				}
+				catch{
+					ServerUnreachable();
+					continue;
+				}
 				// Positions are applied at once during play to skip the per-frame queue; outside
 				// play they are queued, and ProcessRecievedCommands has no case for them, so they
 				// are dropped.
@@ -265,13 +272,11 @@ public class CommunicationScript : MonoBehaviour {
 					commandsQueue.Clear();
 				}
 				int count = queue.Length ;
-				for(int i=0 ; i<count ;i++){
+				for(int i=0 ; i<count && isRunning ;i++){
 					byte[] sendBytes = queue[i];
-					// Locks the stream so queued writes and ForcedSendMessage do not interleave
-					// bytes of two frames.
-					lock (serverStream) {
-						serverStream.Write(sendBytes, 0, sendBytes.Length);
-					}
+					// Written under the stream's lock as forced sends are, so the bytes of two frames
+					// do not interleave; a failed write leaves the server unreachable.
+					ForcedSendMessage(sendBytes);
 				}
 			}else{
 				yield return new WaitForSeconds(sleepTimeSender);
@@ -612,7 +617,12 @@ public class CommunicationScript : MonoBehaviour {
 
 	private void ServerUnreachable(){
 		Debug.Log("Server is unresponsive");
-		isRunning = false ;
+		CloseConnection();
+		// Outside a duel the menu's status tells of it.
+		if(!isPlayingRightNow){
+			txtStatus.text = "Arena unreachable";
+			return ;
+		}
 		LevelManagerScript.instance.StopAllControl();
 		LevelManagerScript.instance.duelEndType = EndDuelType.ServerLost;
 		LevelManagerScript.instance.ShowGameOverMenu(null);
@@ -819,13 +829,17 @@ public class RawNetworkData{
 	private byte[] ReadFromStream(NetworkStream ns , int len){
 		byte[] bytes = new byte[len];
 		int i=0 ;
+		int waited = 0 ;
 		// Blocks the calling thread until exactly len bytes arrive, sleeping 7 ms between polls;
-		// it never times out if the peer stops sending mid-frame.
+		// a peer that sends nothing more for 3 seconds mid-frame fails the read.
 		while(i < len){
 			if(ns.DataAvailable){
 				i += ns.Read(bytes , i , len -i);
+			}else if(waited > 3000){
+				throw new IOException("The rest of the frame did not arrive");
 			}else{
 				Thread.Sleep(7);
+				waited += 7;
 			}
 		}
 		return bytes;

@@ -504,7 +504,7 @@ public class MenuSceneScript : MonoBehaviour
 
     void InitScene(string versionResult)
     {
-        if (PlayerData.version == byte.Parse(versionResult))
+        if (byte.TryParse(versionResult, out byte serverVersion) && PlayerData.version == serverVersion)
         {
             splashScreenPercent += 8;
             Application.targetFrameRate = 60;
@@ -654,7 +654,7 @@ public class MenuSceneScript : MonoBehaviour
             SetRegisterButton(false);
             txtStatus.text = string.Empty;
             PlayerData.MyName = txtRegisterNickname.text;
-            PlayerData.Password = WebCommunication.Md5Sum("1234");
+            PlayerData.Password = WebCommunication.Md5Sum(txtRegisterPassword.text);
 
             Dictionary<string, string> sendData = new Dictionary<string, string>();
 
@@ -722,7 +722,7 @@ public class MenuSceneScript : MonoBehaviour
             }
             SetRegisterButton(false);
             PlayerData.MyName = txtRegisterNickname.text;
-            PlayerData.Password = WebCommunication.Md5Sum("1234");
+            PlayerData.Password = WebCommunication.Md5Sum(txtRegisterPassword.text);
         }
 
         txtStatus.text = string.Empty;
@@ -1595,7 +1595,7 @@ public class MenuSceneScript : MonoBehaviour
         {
             return;
         }
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        Application.Quit();
     }
 
     #endregion
@@ -3724,6 +3724,8 @@ public class MenuSceneScript : MonoBehaviour
         int count = FacebookManager.myFacebookFriends.Count;
         if (count == 0)
         {
+            // No friends to cross-check: the list shows the player alone with the no-friends text.
+            FBCrosscheckCallback(string.Empty);
             return;
         }
 

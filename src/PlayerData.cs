@@ -476,15 +476,15 @@ public static class PlayerData
 
     public static float WinLooseRatio {
         get {
-            // With zero losses this divides by zero and gives infinity, or NaN when wins are also
-            // 0; NaN <= 1 is false, so IsPlayerNoob is false for a new player with no results.
+            // With zero losses this divides by zero and gives infinity, or NaN when wins are also 0.
             return Wins / (float)Losses;
         }
     }
 
     public static bool IsPlayerNoob {
         get {
-            return UnlockedMapId == 0 && WinLooseRatio <= 1;
+            // A new player with no results (NaN) counts as a beginner.
+            return UnlockedMapId == 0 && !(WinLooseRatio > 1);
         }
     }
 
@@ -602,11 +602,8 @@ public static class PlayerData
 
 	public static int OverAllPlayTime {
 		get {
-			// Time.time counts from app start, so each call adds the whole session time again on
-			// top of the stored total; calling it twice counts the session twice.
+			// The stored total plus this session so far; UpdateOverAllPlayTime stores it at quit.
 			int overAllPlayTime = (int)Time.time + PlayerPrefs.GetInt("OverAllPlayTime", 0);
-			// The getter also writes to storage, so reading this property changes saved data.
-			PlayerPrefs.SetInt("OverAllPlayTime", overAllPlayTime);
 			return overAllPlayTime;
 		}
 	}

@@ -104,9 +104,9 @@ public class SplashScript : MonoBehaviour {
 
 		yield return www;
 		Debug.Log ("WWW version returned : " + www.text);
-		// A network error or a version that differs shows the update screen instead of loading.
-		// byte.Parse throws if the reply is not a number from 0 to 255.
-		if (!string.IsNullOrEmpty(www.error) || PlayerData.version != byte.Parse(www.text))
+		// A network error, a reply that is no number from 0 to 255, or a version that differs
+		// shows the update screen instead of loading.
+		if (!string.IsNullOrEmpty(www.error) || !byte.TryParse(www.text, out byte serverVersion) || PlayerData.version != serverVersion)
 		{
 			updateScreen.SetActive(true);
 		}

@@ -62,10 +62,10 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void AnUnknownNameOpensTheLoginWindowWhereAKnownOneLogsInAndHeadsTheMenu()
+	public void AnUnknownNameOpensTheLoginWindowWhereAKnownOneLogsInWithItsPasswordAndHeadsTheMenu()
 	{
 		string known = NewName("known");
-		Register(known);
+		Register(known, "secret");
 		PlayerData.MyName = NewName("nobody");
 		Restart();
 
@@ -74,6 +74,10 @@ public class AccountTests : GameTest
 		Assert.True(menu.registerWindow.gameObject.activeSelf);
 		lock (Server.Players.Lock) Server.Players.ByName(known).Rank = 160;
 		menu.txtRegisterNickname.text = known;
+		menu.txtRegisterPassword.text = "wrong";
+		menu.OnRegister();
+		Until(() => menu.txtStatus.text == "Login password is wrong. Please check nickname and password.");
+		menu.txtRegisterPassword.text = "secret";
 		menu.OnRegister();
 		Until(() => menu.mainWindow.gameObject.activeSelf);
 		Assert.Equal(known, menu.txtHeaderName.text);
@@ -81,19 +85,34 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void AnotherVersionOnTheServerShowsTheUpdateScreen()
+	public void AnotherVersionOrAReplyThatIsNoVersionShowsTheUpdateScreen()
 	{
 		PastTutorial();
-		Server.Web.Version = 10;
-		try
+		foreach (string version in new[] { "10", "<html>Sign in to this network</html>" })
 		{
-			Engine.LoadScene("Splash");
-			var splash = Object.FindObjectOfType<SplashScript>();
-			Until(() => splash.updateScreen.activeSelf);
-			Seconds(1);
-			Assert.Equal("Splash", Engine.ActiveScene);
+			Server.Web.Version = version;
+			try
+			{
+				Engine.LoadScene("Splash");
+				var splash = Object.FindObjectOfType<SplashScript>();
+				Until(() => splash.updateScreen.activeSelf);
+				Seconds(1);
+				Assert.Equal("Splash", Engine.ActiveScene);
+			}
+			finally { Server.Web.Version = "9"; }
 		}
-		finally { Server.Web.Version = 9; }
+	}
+
+	[Fact]
+	public void QuittingFromTheMenuKeepsTheSessionsPlayTimeOnce()
+	{
+		var menu = Register(NewName("quit"));
+		Seconds(2);
+		menu.OnToolboxClicked(0);
+		menu.OnToolboxClicked(0);
+		menu.OnQuitClicked();
+		Assert.Equal((int)Time.time, PlayerPrefs.GetInt("OverAllPlayTime"));
+		Assert.False(CommunicationScript.instance.isRunning);
 	}
 
 	[Fact]

@@ -45,6 +45,19 @@ public class FriendsTests : GameTest
 	}
 
 	[Fact]
+	public void WithNoFriendsPlayingTheListShowsThePlayerAloneAndSaysSo()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER", "fbalone:Alone");
+		Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "");
+		var menu = Register(NewName("alone"));
+		menu.ShowFriendsWindow();
+		menu.OnFBConnectClicked();
+		Until(() => menu.friendsScroller.activeSelf);
+		Assert.True(menu.noFriendsText.activeSelf);
+		Assert.Equal(PlayerData.MyName, menu.facebookItems.Single(i => i.gameObject.activeSelf).txtName.text);
+	}
+
+	[Fact]
 	public void AChallengeGoesToTheFriendAndHisDeclineShowsOnHisRow()
 	{
 		var menu = FriendsOpen(true, out var device);

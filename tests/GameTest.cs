@@ -87,11 +87,12 @@ public abstract class GameTest : EngineTest
 		return menu;
 	}
 
-	protected static MenuSceneScript Register(string name)
+	protected static MenuSceneScript Register(string name, string password = "")
 	{
 		PastTutorial();
 		var menu = StartToMenu();
 		menu.txtRegisterNickname.text = name;
+		menu.txtRegisterPassword.text = password;
 		menu.OnRegister();
 		Until(() => CommunicationScript.instance.isLoggedIn);
 		// What the connection sends when it opens reaches the server first.

@@ -95,6 +95,71 @@ public class NetworkTests : GameTest
 		finally { Server.Duels.Version--; }
 	}
 
+	/// <summary>A duel server of the test's own in place of the server stand-in's while it lasts.</summary>
+	sealed class Arena : IDisposable
+	{
+		public readonly TcpListener listener = new TcpListener(IPAddress.Loopback, GameServer.DuelServer.Port);
+		public Arena(int backlog) { Server.Duels.Stop(); listener.Start(backlog); }
+		public void Dispose() { listener.Stop(); Server.Duels.Start(); }
+
+		/// <summary>A new player registers, and the arena takes his connection and its Connect frame.</summary>
+		public (MenuSceneScript, TcpClient) Meet()
+		{
+			PastTutorial();
+			var menu = StartToMenu();
+			menu.txtRegisterNickname.text = NewName("arena");
+			menu.OnRegister();
+			Until(() => listener.Pending());
+			var peer = listener.AcceptTcpClient();
+			Assert.Equal(NetworkCommand.Connect, Read(peer.GetStream()).networkCommand);
+			return (menu, peer);
+		}
+	}
+
+	[Fact]
+	public void AnArenaThatNeverAnswersIsShownUnreachableAndTheWindowCanBeClosed()
+	{
+		using var arena = new Arena(0);
+		using var queued = new TcpClient();
+		queued.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
+		PastTutorial();
+		var menu = StartToMenu();
+		menu.txtRegisterNickname.text = NewName("stall");
+		menu.OnRegister();
+		Until(() => CommunicationScript.instance.txtStatus.text == "Arena unreachable");
+		Assert.True(menu.btnCloseMultiplayer.interactable);
+	}
+
+	[Fact]
+	public void AnArenaThatStopsMidFrameIsLeftWithItsSocketClosed()
+	{
+		using var arena = new Arena(5);
+		var (menu, peer) = arena.Meet();
+		using (peer)
+		{
+			peer.GetStream().Write(new byte[] { 20, (byte)NetworkCommand.Message }, 0, 2);
+			var frames = System.Threading.Tasks.Task.Run(() => Until(() => !CommunicationScript.instance.isRunning));
+			Assert.True(frames.Wait(TimeSpan.FromSeconds(25)), "the game stopped in the frame");
+			Assert.Equal("Arena unreachable", CommunicationScript.instance.txtStatus.text);
+			peer.ReceiveTimeout = 5000;
+			Assert.Equal(0, peer.GetStream().Read(new byte[16], 0, 16));
+		}
+	}
+
+	[Fact]
+	public void AnArenaLostWhileSearchingIsShownUnreachable()
+	{
+		using var arena = new Arena(5);
+		var (menu, peer) = arena.Meet();
+		Write(peer.GetStream(), NetworkCommand.Connect, new ConnectData { name = "", isConnected = true });
+		Until(() => CommunicationScript.instance.isLoggedIn);
+		peer.LingerState = new LingerOption(true, 0);
+		peer.Close();
+		menu.ShowMultiPlayerWindow();
+		Until(() => CommunicationScript.instance.txtStatus.text == "Arena unreachable");
+		Assert.False(CommunicationScript.instance.isLoggedIn);
+	}
+
 	[Fact]
 	public void SearchingAloneGetsAnAIDuelNearTheRank()
 	{

@@ -38,7 +38,7 @@ namespace UnityEngine
 		{
 			foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); Errors.Clear();
-			pendingScene = null; deferred = null; ActiveScene = "";
+			pendingScene = null; deferred = null; ActiveScene = ""; HasQuit = false;
 			Time.Reset(); Input.Reset();
 		}
 
@@ -110,7 +110,9 @@ namespace UnityEngine
 
 		/// <summary>The app goes to the background (true) or comes back (false).</summary>
 		public static void Pause(bool paused) { foreach (var b in Behaviours().ToList()) Send(b, "OnApplicationPause", paused); }
-		public static void Quit() { foreach (var b in Behaviours().ToList()) Send(b, "OnApplicationQuit"); }
+		/// <summary>The app quits: each script hears OnApplicationQuit once, until the engine is reset.</summary>
+		public static void Quit() { if (HasQuit) return; HasQuit = true; foreach (var b in Behaviours().ToList()) Send(b, "OnApplicationQuit"); }
+		public static bool HasQuit { get; private set; }
 
 		/// <summary>A physics contact between two objects, sent to both as trigger messages when either has a trigger, else as collision messages.</summary>
 		public static void Contact(GameObject a, GameObject b, string phaseName)

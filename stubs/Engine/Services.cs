@@ -135,6 +135,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static string bundleIdentifier = "com.example.game";
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+		/// <summary>The app quits; the start ends after the frame.</summary>
+		public static void Quit() => Engine.Quit();
 	}
 
 	public static class Screen

@@ -38,13 +38,13 @@ namespace GameServer
 		public static void Main(string[] args)
 		{
 			string http = "127.0.0.1:8080", tcp = "127.0.0.1", data = null;
-			byte version = 9;
+			string version = "9";
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				if (args[i] == "--http") http = args[i + 1];
 				else if (args[i] == "--tcp") tcp = args[i + 1];
 				else if (args[i] == "--data") data = args[i + 1];
-				else if (args[i] == "--version") version = byte.Parse(args[i + 1]);
+				else if (args[i] == "--version") version = args[i + 1];
 			}
 			var server = new Server(http, tcp, data).Start();
 			server.Web.Version = version;

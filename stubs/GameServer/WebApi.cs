@@ -15,7 +15,8 @@ namespace GameServer
 		readonly DuelServer duels;
 		readonly HttpListener listener = new HttpListener();
 		readonly string tcpHost;
-		public byte Version = 9;
+		/// <summary>What version.php answers.</summary>
+		public string Version = "9";
 
 		public WebApi(Players players, DuelServer duels, string prefix, string tcpHost)
 		{
@@ -76,7 +77,7 @@ namespace GameServer
 			switch (page)
 			{
 				case "version.php":
-					return Version.ToString();
+					return Version;
 				case "register.php":
 					if (S(f, "name").Length == 0 || players.ByName(S(f, "name")) != null) return "-1";
 					p = new Player { Name = S(f, "name"), Password = S(f, "password"), ChestOpensAt = Players.Now };
