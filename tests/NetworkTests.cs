@@ -102,13 +102,20 @@ public class NetworkTests : GameTest
 		public Arena(int backlog) { Server.Duels.Stop(); listener.Start(backlog); }
 		public void Dispose() { listener.Stop(); Server.Duels.Start(); }
 
-		/// <summary>A new player registers, and the arena takes his connection and its Connect frame.</summary>
-		public (MenuSceneScript, TcpClient) Meet()
+		/// <summary>A new player registers, which connects him to the arena.</summary>
+		public static MenuSceneScript Registering()
 		{
 			PastTutorial();
 			var menu = StartToMenu();
 			menu.txtRegisterNickname.text = NewName("arena");
 			menu.OnRegister();
+			return menu;
+		}
+
+		/// <summary>A new player registers, and the arena takes his connection and its Connect frame.</summary>
+		public (MenuSceneScript, TcpClient) Meet()
+		{
+			var menu = Registering();
 			Until(() => listener.Pending());
 			var peer = listener.AcceptTcpClient();
 			Assert.Equal(NetworkCommand.Connect, Read(peer.GetStream()).networkCommand);
@@ -122,10 +129,7 @@ public class NetworkTests : GameTest
 		using var arena = new Arena(0);
 		using var queued = new TcpClient();
 		queued.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
-		PastTutorial();
-		var menu = StartToMenu();
-		menu.txtRegisterNickname.text = NewName("stall");
-		menu.OnRegister();
+		var menu = Arena.Registering();
 		Until(() => CommunicationScript.instance.txtStatus.text == "Arena unreachable");
 		Assert.True(menu.btnCloseMultiplayer.interactable);
 	}
