@@ -87,13 +87,20 @@ public abstract class GameTest : EngineTest
 		return menu;
 	}
 
-	protected static MenuSceneScript Register(string name, string password = "")
+	/// <summary>A new player past the tutorial sends his registration, which goes on to connect him to the duel server.</summary>
+	protected static MenuSceneScript SendRegistration(string name, string password = "")
 	{
 		PastTutorial();
 		var menu = StartToMenu();
 		menu.txtRegisterNickname.text = name;
 		menu.txtRegisterPassword.text = password;
 		menu.OnRegister();
+		return menu;
+	}
+
+	protected static MenuSceneScript Register(string name, string password = "")
+	{
+		var menu = SendRegistration(name, password);
 		Until(() => CommunicationScript.instance.isLoggedIn);
 		// What the connection sends when it opens reaches the server first.
 		Seconds(0.5f);

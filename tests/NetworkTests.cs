@@ -85,10 +85,7 @@ public class NetworkTests : GameTest
 		Server.Duels.Version++;
 		try
 		{
-			PastTutorial();
-			var menu = StartToMenu();
-			menu.txtRegisterNickname.text = NewName("old");
-			menu.OnRegister();
+			SendRegistration(NewName("old"));
 			Until(() => CommunicationScript.instance.txtStatus.text.StartsWith("You must update"));
 			Assert.False(CommunicationScript.instance.isLoggedIn);
 		}
@@ -102,20 +99,10 @@ public class NetworkTests : GameTest
 		public Arena(int backlog) { Server.Duels.Stop(); listener.Start(backlog); }
 		public void Dispose() { listener.Stop(); Server.Duels.Start(); }
 
-		/// <summary>A new player registers, which connects him to the arena.</summary>
-		public static MenuSceneScript Registering()
-		{
-			PastTutorial();
-			var menu = StartToMenu();
-			menu.txtRegisterNickname.text = NewName("arena");
-			menu.OnRegister();
-			return menu;
-		}
-
 		/// <summary>A new player registers, and the arena takes his connection and its Connect frame.</summary>
 		public (MenuSceneScript, TcpClient) Meet()
 		{
-			var menu = Registering();
+			var menu = SendRegistration(NewName("arena"));
 			Until(() => listener.Pending());
 			var peer = listener.AcceptTcpClient();
 			Assert.Equal(NetworkCommand.Connect, Read(peer.GetStream()).networkCommand);
@@ -129,7 +116,7 @@ public class NetworkTests : GameTest
 		using var arena = new Arena(0);
 		using var queued = new TcpClient();
 		queued.Connect(IPAddress.Loopback, GameServer.DuelServer.Port);
-		var menu = Arena.Registering();
+		var menu = SendRegistration(NewName("stall"));
 		Until(() => CommunicationScript.instance.txtStatus.text == "Arena unreachable");
 		Assert.True(menu.btnCloseMultiplayer.interactable);
 	}
