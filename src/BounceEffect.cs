@@ -10,7 +10,7 @@ public class BounceEffect : MonoBehaviour
     /// <summary>
     /// Final destination position
     /// </summary>
-    private Vector3 scale = new Vector3(0.04f, 0.04f, 0.04f);
+    private Vector3 destination_position = new Vector3(0.04f, 0.04f, 0.04f);
     private double total_time;
     /// <summary>
     /// States. 0 -> Grow/ 1 -> Shrink/ 2 -> Complete
@@ -19,20 +19,20 @@ public class BounceEffect : MonoBehaviour
     /// <summary>
     /// original position of game object
     /// </summary>
-    Vector3 original_scale;
+    Vector3 original_position;
 
     void Start()
     {
-        // Despite the names, these hold positions, not scales; only y is animated.
-        original_scale = gameObject.transform.position;
-        scale += original_scale;
+        // Only y is animated.
+        original_position = gameObject.transform.position;
+        destination_position += original_position;
     }
 
     void Update()
     {
         if (status == 0)
         {//Smotthly grows using linear interpolation
-            gameObject.transform.position = new Vector3(original_scale.x, Mathf.Lerp(original_scale.y, scale.y,
+            gameObject.transform.position = new Vector3(original_position.x, Mathf.Lerp(original_position.y, destination_position.y,
                 (float)(total_time / time_step)), gameObject.transform.position.z);
             // Lerp clamps t to 1, so the last frame of each phase lands on its target before the
             // phase changes.
@@ -45,7 +45,7 @@ public class BounceEffect : MonoBehaviour
         }
         else if (status == 1)
         {//Smotthly shrinks
-            gameObject.transform.position = new Vector3(original_scale.x, Mathf.Lerp(scale.y, original_scale.y,
+            gameObject.transform.position = new Vector3(original_position.x, Mathf.Lerp(destination_position.y, original_position.y,
                 (float)(total_time / time_step)), gameObject.transform.position.z);
             if (total_time / time_step >= 1)
             {
@@ -56,7 +56,7 @@ public class BounceEffect : MonoBehaviour
         }
         else
         {//Destroy Script and reset the position.
-            gameObject.transform.position = original_scale;
+            gameObject.transform.position = original_position;
             Destroy(this);
         }
         total_time += Time.deltaTime;

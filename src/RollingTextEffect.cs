@@ -47,16 +47,15 @@ public class RollingTextEffect : MonoBehaviour
 			Debug.Log ("No UI text component is available!");
 		}
 
-		// Index 0-9 holds '0'-'9' and 10-35 holds 'A'-'Z'; 48 and 55 are the offsets of '0' and
-		// 'A' minus 10.
+		// Index 0-9 holds '0'-'9' and 10-35 holds 'A'-'Z'.
 		charMap = new char[36];
 		for (int i = '0'; i < '0' + 10; ++i)
 		{
-			charMap [i - 48] = (char)i;
+			charMap [i - '0'] = (char)i;
 		}
 		for (int i = 'A'; i < 'A' + 26; ++i)
 		{
-			charMap [i - 55] = (char)i;
+			charMap [i - 'A' + 10] = (char)i;
 		}
 
 		targetText = uiText.text;
@@ -80,7 +79,7 @@ public class RollingTextEffect : MonoBehaviour
 
 		if (isUsingSpecialEffect) 
 		{
-			// The last third of the time locks characters one by one from the right. With time 3
+			// The last third of the time locks characters one by one from the left. With time 3
 			// and 5 characters, each locks 0.2 s apart once 2 s have passed.
 			specialStep = time / specialEffectTimePiece / targetText.Length;
 

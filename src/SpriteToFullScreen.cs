@@ -12,7 +12,7 @@ public class SpriteToFullScreen : MonoBehaviour
 		}
 
 		// The scale is reset first so the sprite bounds are measured at unit scale.
-		transform.localScale = new Vector3(1,1,1);
+		transform.localScale = Vector3.one;
 
 		float width = spriteRenderer.sprite.bounds.size.x;
 		float height = spriteRenderer.sprite.bounds.size.y;
