@@ -673,11 +673,11 @@ public class ControlScript : MonoBehaviour
 					// not claim it.
 					if (playerType == PlayerType.Multiplayer && !isAgainstAI)
 					{
-						byte batteryShopId = (byte)LevelManagerScript.GetItemNameId(coll.name);
+						byte reservedPowerUpId = (byte)LevelManagerScript.GetItemNameId(coll.name);
 						CommunicationScript.instance.SendMessage(NetworkCommand.DuelUpdate, new DuelUpdate
 						{
 							context = DuelUpdateContext.ReservePowerUp,
-							powerUpId = batteryShopId
+							powerUpId = reservedPowerUpId
 						}, false);
 					}
 				}

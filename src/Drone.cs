@@ -102,14 +102,14 @@ public class Drone
 				Debug.Log("DroneData.droneUpgradesValues == null");
 				return 0f;
 			}
-			float num = defaultPowerBarValue;
+			float value = defaultPowerBarValue;
 			// Level 0 already adds entry 0, so at level 1 the value is default + values[0] +
 			// values[1].
 			for (int i = 0; i < powerLevel + 1; i++)
 			{
-				num += DroneData.droneUpgradesValues[i];
+				value += DroneData.droneUpgradesValues[i];
 			}
-			return num;
+			return value;
 		}
 	}
 
@@ -140,12 +140,12 @@ public class Drone
 				Debug.Log("DroneData.droneUpgradesValues == null");
 				return 0f;
 			}
-			float num = defaultSpeedBarValue;
+			float value = defaultSpeedBarValue;
 			for (int i = 0; i < speedLevel + 1; i++)
 			{
-				num += DroneData.droneUpgradesValues[i];
+				value += DroneData.droneUpgradesValues[i];
 			}
-			return num;
+			return value;
 		}
 	}
 
@@ -198,10 +198,10 @@ public class Drone
 			{
 				return null;
 			}
-			uint num = DroneData.droneUpgradesPrices[powerLevel + 1];
+			uint basePrice = DroneData.droneUpgradesPrices[powerLevel + 1];
 			return new Price
 			{
-				batteries = (num + num * (map_id + 1u))
+				batteries = basePrice + basePrice * (map_id + 1u)
 			};
 		}
 	}
@@ -214,10 +214,10 @@ public class Drone
 			{
 				return null;
 			}
-			uint num = DroneData.droneUpgradesPrices[speedLevel + 1];
+			uint basePrice = DroneData.droneUpgradesPrices[speedLevel + 1];
 			return new Price
 			{
-				batteries = (num + num * (map_id + 1u))
+				batteries = basePrice + basePrice * (map_id + 1u)
 			};
 		}
 	}
@@ -290,8 +290,7 @@ public class Drone
 		string key = string.Format("DroneData_{0}", droneIndex);
 		// Drone 0 is owned by default.
 		string defValue = string.Format("{0}-{1}-{2}-{3}-{4}", (droneIndex != 0) ? 0 : 1, defaultBodyIndex, defaultBaseIndex, powerLevel, speedLevel);
-		string @string = PlayerPrefs.GetString(key, defValue);
-		ReadDroneDataFromString(@string);
+		ReadDroneDataFromString(PlayerPrefs.GetString(key, defValue));
 	}
 
 	public void SaveToPlayerPrefsDroneData()
@@ -310,31 +309,25 @@ public class Drone
 
 	public void ReadDroneDataFromString(string droneData)
 	{
-		string[] array = droneData.Split(new char[]
-		{
-			'-'
-		});
+		string[] parts = droneData.Split('-');
 		// Only 3- or 5-part strings are accepted. A 3-part string gets power and speed levels of
 		// 0, and anything else leaves the fields unchanged. Non-numeric parts throw.
-		if (array.Length != 3 && array.Length != 5)
+		if (parts.Length != 3 && parts.Length != 5)
 		{
 			Debug.Log("Lenght of drone data is wrond. Drone index : " + droneIndex);
 			Debug.Log("Returned data : " + droneData);
 			return;
 		}
-		if (array.Length == 3)
+		if (parts.Length == 3)
 		{
 			droneData += "-0-0";
-			array = droneData.Split(new char[]
-			{
-				'-'
-			});
+			parts = droneData.Split('-');
 		}
-		isBought = (int.Parse(array[0]) == 1);
-		currentBodyIndex = int.Parse(array[1]);
-		currentBaseIndex = int.Parse(array[2]);
-		powerLevel = byte.Parse(array[3]);
-		speedLevel = byte.Parse(array[4]);
+		isBought = int.Parse(parts[0]) == 1;
+		currentBodyIndex = int.Parse(parts[1]);
+		currentBaseIndex = int.Parse(parts[2]);
+		powerLevel = byte.Parse(parts[3]);
+		speedLevel = byte.Parse(parts[4]);
 	}
 
 	public void LoadAllSupportedPowerUps()
@@ -349,21 +342,16 @@ public class Drone
 			SaveAllSupportedPowerUps();
 			return;
 		}
-		string @string = PlayerPrefs.GetString(key);
-		string[] array = @string.Split(new char[]
-		{
-			'_'
-		});
-		int num = this.supportedSkills.Length;
+		string[] savedSkills = PlayerPrefs.GetString(key).Split('_');
 		// If the stored count differs from the current skill array, the stored values are ignored.
-		if (array.Length != num)
+		if (savedSkills.Length != supportedSkills.Length)
 		{
 			Debug.Log("string split count != all supported");
 			return;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < supportedSkills.Length; i++)
 		{
-			this.supportedSkills[i] = byte.Parse(array[i]);
+			supportedSkills[i] = byte.Parse(savedSkills[i]);
 		}
 	}
 
@@ -377,8 +365,7 @@ public class Drone
 		StringBuilder stringBuilder = new StringBuilder();
 		// Assumes supportedSkills is non-empty. Values are joined by '_', for example "1_0_2".
 		stringBuilder.Append(supportedSkills[0]);
-		int num = supportedSkills.Length;
-		for (int i = 1; i < num; i++)
+		for (int i = 1; i < supportedSkills.Length; i++)
 		{
 			stringBuilder.Append(string.Format("_{0}", supportedSkills[i]));
 		}

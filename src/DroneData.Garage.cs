@@ -25,16 +25,16 @@ public static partial class DroneData {
 			
 			string numberToParse = data.Substring(i, 2);
 			// int.Parse throws on a pair that is not numeric, which aborts the rest of the string.
-			int droneBodieIndex = int.Parse(numberToParse);
+			int partIndex = int.Parse(numberToParse);
 			
 			
-			if (droneBodieIndex < 0 || droneBodieIndex >= partsArray.Length){
-				Debug.Log("droneBodieIndex < 0 || droneBodieIndex >= allDroneBodies.Length : " + droneBodieIndex);
+			if (partIndex < 0 || partIndex >= partsArray.Length){
+				Debug.Log("partIndex < 0 || partIndex >= partsArray.Length : " + partIndex);
 				continue;
 			}
 			// Flags are only ever set here, never cleared, so parts already marked bought stay
 			// bought.
-			partsArray[droneBodieIndex].isBought = true;
+			partsArray[partIndex].isBought = true;
 			
 		}
 		
@@ -78,8 +78,8 @@ public static partial class DroneData {
 
 		System.Text.StringBuilder data = new System.Text.StringBuilder ();
 
-		int boodiesAmount = parts.Length;
-		for (int i = 0; i < boodiesAmount ; i++) {
+		int partsAmount = parts.Length;
+		for (int i = 0; i < partsAmount ; i++) {
 
 			DronePart part = parts[i];
 			if(part == null)
@@ -385,7 +385,7 @@ public static partial class DroneData {
 			
 			for(int i=0; i < propCount; i++){
 				
-				GameObject newPropeller = GameObject.Instantiate(controlScript.propellerPrefab) as GameObject;
+				GameObject newPropeller = GameObject.Instantiate(controlScript.propellerPrefab);
 				newPropeller.transform.SetParent (controlScript.transform.FindChild ("helicopter/Body"));
 				newPropeller.name = "propeller";
 				
@@ -427,7 +427,7 @@ public static partial class DroneData {
 			// A single collider prefab holds all the jet engine colliders. Its PolygonCollider2D
 			// children are matched by index to jetEnginesColliderPoints, so the prefab needs at
 			// least as many of them as there are engines.
-			GameObject newBodyCollider = GameObject.Instantiate(controlScript.jetEngineCollPrefab) as GameObject;
+			GameObject newBodyCollider = GameObject.Instantiate(controlScript.jetEngineCollPrefab);
 			newBodyCollider.transform.SetParent(bodyHelicopter);
 			newBodyCollider.transform.localScale = Vector3.one;
 			newBodyCollider.transform.localPosition = Vector3.zero;
@@ -437,7 +437,7 @@ public static partial class DroneData {
 
 			for (int i = 0; i < jetEnginesAmount; i++){
 				
-				GameObject newJetEngine = GameObject.Instantiate(controlScript.jetEnginePrefab) as GameObject;
+				GameObject newJetEngine = GameObject.Instantiate(controlScript.jetEnginePrefab);
 				newJetEngine.transform.SetParent (bodyHelicopter);
 				newJetEngine.name = "jetEngineParticle";
 
@@ -448,7 +448,7 @@ public static partial class DroneData {
 				
 				controlScript.jetParticles[i] = newJetEngine.GetComponent<ParticleSystem>();	
 				
-				controlScript.attachedAudioSource.clip = Resources.Load<AudioClip>("Sounds/jetEngineSound") as AudioClip;
+				controlScript.attachedAudioSource.clip = Resources.Load<AudioClip>("Sounds/jetEngineSound");
 
 				controlScript.jetParticles[i].startSize = droneProfile.Body.jetFlameSize;
 

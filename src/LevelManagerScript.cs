@@ -627,7 +627,7 @@ public class LevelManagerScript : MonoBehaviour
             spawningobj.timer--;
             // The cutoff goes from 0 toward 1 as the countdown runs out. With spawnTime 40 and 30
             // seconds left it is 0.25.
-            spawningobj.meshRenderer.material.SetFloat("_Cutoff", ((float)(1 - (float)spawningobj.timer / (float)spawningobj.spawnTime)));
+            spawningobj.meshRenderer.material.SetFloat("_Cutoff", 1 - (float)spawningobj.timer / spawningobj.spawnTime);
             if (spawningobj.timer <= 0)
             {
                 currentCrateId++;
@@ -678,7 +678,7 @@ public class LevelManagerScript : MonoBehaviour
         Vector2 position = levelCrates[crateId].position;
         // The respawn marker goes where the picked-up crate was at pickup, and the new crate
         // appears there.
-        GameObject spawningPrefab = Instantiate(respawnCratePrefab, position, Quaternion.identity) as GameObject;
+        GameObject spawningPrefab = Instantiate(respawnCratePrefab, position, Quaternion.identity);
         // Random.Range on integers excludes the maximum, so the defaults give a 40 to 49 second
         // delay.
         spawningCrates.Add(new SpawnInfo(position, UnityEngine.Random.Range(crateSpawnTimeMin, crateSpawnTimeMax), spawningPrefab));
@@ -803,7 +803,7 @@ public class LevelManagerScript : MonoBehaviour
         {
             SpawnInfo spawningobj = spawningPowerUps[i];
             spawningobj.timer--;
-            spawningobj.meshRenderer.material.SetFloat("_Cutoff", ((float)(1 - (float)spawningobj.timer / (float)spawningobj.spawnTime)));
+            spawningobj.meshRenderer.material.SetFloat("_Cutoff", 1 - (float)spawningobj.timer / spawningobj.spawnTime);
             if (spawningobj.timer <= 0)
             {
                 currentPowerUpId++;
@@ -856,7 +856,7 @@ public class LevelManagerScript : MonoBehaviour
     {
         // The respawn point is the power-up's starting position, not where it was picked up.
         Vector2 position = levelPowerUps[powerUpId].GetComponent<PowerUpScript>().initPosition;
-        GameObject spawningPrefab = Instantiate(respawnPowerUpPrefab, position, Quaternion.identity) as GameObject;
+        GameObject spawningPrefab = Instantiate(respawnPowerUpPrefab, position, Quaternion.identity);
         spawningPowerUps.Add(new SpawnInfo(position, UnityEngine.Random.Range(powerUpSpawnTimeMin, powerUpSpawnTimeMax), spawningPrefab));
     }
     #endregion

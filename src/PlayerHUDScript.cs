@@ -73,7 +73,7 @@ public class PlayerHUDScript : MonoBehaviour
         }
         // Health fraction for the bar, e.g. 30 health on a 120 health drone gives 0.25. This
         // assumes the selected drone's Health is not zero.
-        endGameHealthBarImage.fillAmount = (float)playerHealth / (float)PlayerData.SelectedDrone.Health;        
+        endGameHealthBarImage.fillAmount = (float)playerHealth / PlayerData.SelectedDrone.Health;        
         endGamePointsIcon.SetActive (true);
         txtEndGamePoints.gameObject.SetActive (true);
         rlnEndGamePoints.UpdateNumber (sessionPoints, gameOverMenuSequenceTime, string.Empty, string.Empty);
@@ -130,7 +130,7 @@ public class PlayerHUDScript : MonoBehaviour
 		{
 			txtEndGameName.text = controlScript.playerName;
         }
-        endGameHealthBarImage.fillAmount = (float)playerHealth / (float)PlayerData.SelectedDrone.Health;        
+        endGameHealthBarImage.fillAmount = (float)playerHealth / PlayerData.SelectedDrone.Health;        
         txtEndGamePoints.text = String.Empty;
         // Hides the health icon when the drone ended the round destroyed.
         if(controlScript.health <= 0)
@@ -146,11 +146,11 @@ public class PlayerHUDScript : MonoBehaviour
 	{		
 		// Slides the HUD off toward the nearer screen edge, going right if it sits right of
 		// centre. The 1.5 widths make sure it clears the screen.
-		int val = inGameHUDParent.transform.position.x > Screen.width / 2 ? 1 : -1; 			
-		float width = (float)inGameHUDParent.rect.width;
+		int side = inGameHUDParent.transform.position.x > Screen.width / 2 ? 1 : -1; 			
+		float width = inGameHUDParent.rect.width;
 		// Resets the damping velocity so the new slide does not inherit speed from an earlier one.
 		refHUDIconDampSpeed = 0;
-		hudParentDampTarget = (width * 1.5f * val);
+		hudParentDampTarget = width * 1.5f * side;
 		areHudIconsMoving = true;
     }
 	public void ShowHUD()

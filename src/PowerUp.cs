@@ -355,7 +355,7 @@ public class PowerUp
 
 		// Fill goes from 0 at the full initial value to 1 when currentValue is 0. For example, 10
 		// left of 50 gives 0.8.
-		imgCurrentValue.fillAmount = 1f - (float)currentValue / (float)(CurrentInitialValue);
+		imgCurrentValue.fillAmount = 1f - (float)currentValue / CurrentInitialValue;
 		
 	}
 	
