@@ -95,7 +95,7 @@ public class CommunicationScript : MonoBehaviour {
 
 			// hostname is not IP but hostname to especially work with IOS since it requires ipv6
 			IPHostEntry hostInfo = Dns.GetHostEntry(hostname);
-			IPAddress ipv6 = null;
+			IPAddress serverAddress = null;
 			int ipAddressListLength = hostInfo.AddressList.Length;
 
 			if(ipAddressListLength == 0)
@@ -108,13 +108,13 @@ public class CommunicationScript : MonoBehaviour {
 
 			if(hostAddr.AddressFamily == AddressFamily.InterNetworkV6){
 				clientSocket = new TcpClient(AddressFamily.InterNetworkV6);
-				ipv6 = hostAddr;
+				serverAddress = hostAddr;
 			}else{
 				clientSocket = new TcpClient(AddressFamily.InterNetwork);
-				ipv6 = hostAddr;
+				serverAddress = hostAddr;
 			}
 
-			var result = clientSocket.BeginConnect(ipv6, 10343, null, null);
+			var result = clientSocket.BeginConnect(serverAddress, 10343, null, null);
 			// Waits at most 3 seconds for the connection; on timeout the socket is closed and the
 			// arena is shown unreachable, without starting the listener or sender.
 			var success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3));

@@ -853,16 +853,16 @@ public static class PlayerData
     {
         // There is no clamp at 0 here, so a negative total wraps around to a large uint when cast
         // back.
-        int anwers = (int)SuddenWins;
-        anwers += value;
-        SuddenWins = (uint)anwers;
+        int suddenWinsValue = (int)SuddenWins;
+        suddenWinsValue += value;
+        SuddenWins = (uint)suddenWinsValue;
     }
 
     public static void IncrementSuddenLosses(int value)
     {
-        int anwers = (int)SuddenLosses;
-        anwers += value;
-        SuddenLosses = (uint)anwers;
+        int suddenLossesValue = (int)SuddenLosses;
+        suddenLossesValue += value;
+        SuddenLosses = (uint)suddenLossesValue;
     }
 
     private static void UpdateHighestRank ()

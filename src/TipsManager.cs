@@ -19,8 +19,6 @@ public class TipsManager : MonoBehaviour
 
 	void InitTexts()
 	{
-		// The size must match the Random.Range(0, 19) upper bound in ShowAndWait; adding a tip
-		// means changing both.
 		texts = new string[19];
 
 		texts [0] = "Every delivered crate gives you 15 batteries";
@@ -56,9 +54,9 @@ public class TipsManager : MonoBehaviour
 
 	IEnumerator ShowAndWait(byte seconds, string levelName, int index = -1)
 	{
-		// Random.Range with ints excludes the upper bound, so this gives 0 to 18.
+		// Random.Range with ints excludes the upper bound, so this gives any tip.
 		if(index == -1)
-			index = Random.Range (0, 19);
+			index = Random.Range (0, texts.Length);
 		txtTarget.text = texts [index];
 
 		if (imgTarget != null)
